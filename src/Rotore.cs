@@ -148,6 +148,7 @@ public class Rotore : MonoBehaviour {
             stopGradi = posizioni[index, 1];
             target = Quaternion.Euler(0, 0, stopGradi);
             isDown = false;
+            isRunUp = true;
         }
     }
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// The three name tables share one order, A to G#, so a position is semitones above A. Sound and
 /// text entries sit at octave * 12 + that offset.
 /// </summary>
-public class Tuner {
+public partial class Tuner {
     private int[]  scalaResult;
     private int shift;
     //nome file delle immagini dei pulsanti

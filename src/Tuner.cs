@@ -5,7 +5,7 @@ using UnityEngine.UI;
  /// Maps a key, scale and octave to the sprite names and sound paths used for the nine bells; it
  /// keeps no state beyond its fixed tables.
  /// </summary>
- class Tuner {
+ partial class Tuner {
     private int Nround = 9;
 
     /// <summary>
@@ -61,26 +61,6 @@ using UnityEngine.UI;
         for (int i = 0; i < img_txt_MIN.Length; i++)
             if (img_txt_MIN[i] == tonalita) return i;
         return 0;
-    }
-
-    /// <summary>
-    /// Builds a button sprite name: "d" or "s" prefix, the note for column i of row codScala, then
-    /// the bell index ii; for example i=0, codScala=2, ii=3, down=true gives "dC3".
-    /// </summary>
-    public string getButton(int i, int codScala, int ii, bool down)
-    {
-        string index = note[codScala, i];
-        index = ((down) ? "d" : "s") + index + ii.ToString();
-        return index;
-    }
-
-    /// <summary>
-    /// Sound name is note, octave digit, then the bell number counted from 1; for example nota=0,
-    /// scala=0, ottava=1, numCampana=0 gives "A11".
-    /// </summary>
-    public string getNote(int nota, int scala, int ottava, int numCampana)
-    {
-        return note[scala,nota]+(ottava).ToString()+(numCampana+1).ToString();
     }
 
    

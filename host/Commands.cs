@@ -1,0 +1,101 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>The host's commands, one a line: frames, click, set, down, up, hit, show, quit.</summary>
+public static class Commands
+{
+    /// <summary>Runs one command; false after quit. wait: each frame also takes its wall-clock time.</summary>
+    public static bool Run(string line, bool wait)
+    {
+        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return true;
+        if (w[0] == "quit") return false;
+        Engine.StartPending();
+        try
+        {
+            if (!Do(w, wait)) Engine.Print("bad command: " + line.Trim());
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException || e is OverflowException)
+        {
+            Engine.Print("bad command: " + line.Trim());
+        }
+        Engine.LoadPending();
+        return true;
+    }
+
+    static bool Do(string[] w, bool wait)
+    {
+        if (w[0] == "frames" && w.Length == 2)
+        {
+            int n = int.Parse(w[1]);
+            for (int i = 0; i < n; i++) Engine.Frame(wait);
+            return true;
+        }
+        if (w.Length < 2) return false;
+        GameObject g = Engine.FindPath(w[1]);
+        if (g == null) { Engine.Print("no object " + w[1]); return true; }
+        switch (w[0])
+        {
+            case "show": Engine.Print(Engine.Show(g)); return true;
+            case "down": ExecuteEvents.Execute(g, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler); return true;
+            case "up": ExecuteEvents.Execute(g, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler); return true;
+            case "hit": if (w.Length != 3) return false; Engine.Hit(g, w[2]); return true;
+            case "click": return w.Length >= 3 && Click(g, w[2], w.Length > 3 ? w[3] : null);
+            case "set": return w.Length == 4 && Set(g, w[2], w[3]);
+        }
+        return false;
+    }
+
+    static Component Find(GameObject g, string componentName)
+    {
+        Component c = g.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == componentName);
+        if (c == null) Engine.Print("no component " + componentName + " on " + g.name);
+        return c;
+    }
+
+    /// <summary>What a button's On Click entry does: that public method, with no argument or one.</summary>
+    static bool Click(GameObject g, string member, string arg)
+    {
+        string[] cm = member.Split('.');
+        if (cm.Length != 2) return false;
+        Component c = Find(g, cm[0]);
+        if (c == null) return true;
+        MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            .FirstOrDefault(x => x.Name == cm[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
+        if (m == null) { Engine.Print("no method " + member); return true; }
+        object[] args = arg == null ? new object[0] : new[] { Parse(arg, m.GetParameters()[0].ParameterType) };
+        try { m.Invoke(c, args); }
+        catch (TargetInvocationException e) { Engine.Error(c, cm[1], e.InnerException); }
+        return true;
+    }
+
+    /// <summary>What dragging a slider or choosing a dropdown entry does: sets that public member.</summary>
+    static bool Set(GameObject g, string member, string value)
+    {
+        string[] cm = member.Split('.');
+        if (cm.Length != 2) return false;
+        Component c = Find(g, cm[0]);
+        if (c == null) return true;
+        FieldInfo f = c.GetType().GetField(cm[1]);
+        PropertyInfo p = c.GetType().GetProperty(cm[1]);
+        if (f != null) f.SetValue(c, Parse(value, f.FieldType));
+        else if (p != null && p.CanWrite) p.SetValue(c, Parse(value, p.PropertyType));
+        else Engine.Print("no member " + member);
+        return true;
+    }
+
+    static object Parse(string s, Type t)
+    {
+        if (t == typeof(Vector3))
+        {
+            float[] v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
+        }
+        if (t == typeof(string)) return s;
+        return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+    }
+}

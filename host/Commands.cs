@@ -36,18 +36,32 @@ public static class Commands
             return true;
         }
         if (w.Length < 2) return false;
-        GameObject g = Engine.FindPath(w[1]);
-        if (g == null) { Engine.Print("no object " + w[1]); return true; }
+        // A path may hold spaces ("Main Camera"): it runs up to the Component.Member word, or the name.
+        int end = w.Length;
+        if (w[0] == "hit") end = w.Length - 1;
+        if (w[0] == "click" || w[0] == "set")
+            end = Enumerable.Range(2, w.Length - 2).FirstOrDefault(k => w[k].Contains('.') && Engine.FindPath(string.Join(" ", w.Skip(1).Take(k - 1))) != null);
+        if (end < 2) return w[0] == "click" || w[0] == "set" ? NoObject(w) : false;
+        string path = string.Join(" ", w.Skip(1).Take(end - 1));
+        GameObject g = Engine.FindPath(path);
+        if (g == null) return NoObject(w);
+        string[] a = w.Skip(end).ToArray();
         switch (w[0])
         {
             case "show": Engine.Print(Engine.Show(g)); return true;
             case "down": ExecuteEvents.Execute(g, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler); return true;
             case "up": ExecuteEvents.Execute(g, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler); return true;
-            case "hit": if (w.Length != 3) return false; Engine.Hit(g, w[2]); return true;
-            case "click": return w.Length >= 3 && Click(g, w[2], w.Length > 3 ? w[3] : null);
-            case "set": return w.Length == 4 && Set(g, w[2], w[3]);
+            case "hit": Engine.Hit(g, a[0]); return true;
+            case "click": return a.Length <= 2 && Click(g, a[0], a.Length > 1 ? a[1] : null);
+            case "set": return a.Length == 2 && Set(g, a[0], a[1]);
         }
         return false;
+    }
+
+    static bool NoObject(string[] w)
+    {
+        Engine.Print("no object in: " + string.Join(" ", w));
+        return true;
     }
 
     static Component Find(GameObject g, string componentName)

@@ -13,6 +13,7 @@ public static partial class Scenes
         switch (scene)
         {
             case "mainMenu": MainMenu(); return true;
+            case "BellElettric": BellElettric(); return true;
         }
         return false;
     }
@@ -61,5 +62,74 @@ public static partial class Scenes
         O("img_rotore", typeof(Image));
         O("img_rotor_back", typeof(Image));
         O("Canvas", typeof(LoadScene));
+    }
+
+    /// <summary>A popup tagged pnl_conf and the memory buttons tagged btn_memory (slot digit last), each with a Text.</summary>
+    static void RecordPanel(string panel, string memoryPrefix, int slots)
+    {
+        for (int i = 1; i <= slots; i++)
+        {
+            O(panel + "/" + memoryPrefix + i, typeof(Image), typeof(Button)).tag = "btn_memory";
+            O(panel + "/" + memoryPrefix + i + "/Text", typeof(Text));
+        }
+        O(panel + "/pnl_conf", typeof(Image)).tag = "pnl_conf";
+        O(panel + "/pnl_conf/Text", typeof(Text));
+    }
+
+    static void MainCamera(params Type[] scripts)
+    {
+        GameObject cam = O("Main Camera", typeof(Camera), typeof(Animator));
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 5, -20);
+        foreach (Type t in scripts) cam.AddComponent(t);
+    }
+
+    static void Tours(string panel)
+    {
+        for (int i = 1; i <= 3; i++) O(panel + "/btn_tour_0" + i, typeof(Image), typeof(Button));
+    }
+
+    static void BellElettric()
+    {
+        MainCamera(typeof(BECamera));
+        for (int i = 1; i <= 9; i++)
+        {
+            GameObject bell = O("bell" + i.ToString("00"), typeof(BElettric));
+            bell.transform.position = new Vector3(i * 2, 0, 0);
+            O("bell" + i.ToString("00") + "/Batoc", typeof(Rigidbody));
+        }
+        GameObject canvas = O("Canvas", typeof(PanelControl), typeof(LoadScene));
+        PanelControl panel = canvas.GetComponent<PanelControl>();
+        panel.btnSelect = new Button[9];
+        for (int i = 0; i < 9; i++)
+            panel.btnSelect[i] = O("Canvas/Panel_command/Panel_bells/btn_bell" + (i + 1).ToString("00"), typeof(Image), typeof(Button)).GetComponent<Button>();
+        string[] displays = { "DisplayGradi", "DisplayVelocity", "DisplayPause" };
+        foreach (string d in displays)
+        {
+            DisplayNumber n = O("Canvas/Panel_command/Panel_gradi/" + d, typeof(DisplayNumber)).GetComponent<DisplayNumber>();
+            n.numeroInteri = d == "DisplayGradi" ? 3 : 2;
+            foreach (string c in new[] { "unita", "decine", "centinaia", "segno", "decimale", "punto" })
+                O("Canvas/Panel_command/Panel_gradi/" + d + "/" + c, typeof(Image));
+        }
+        O("Canvas/Panel_command/Panel_gradi/btn_auto", typeof(Image), typeof(Button));
+        panel.rotoreNote = O("Canvas/Panel_command/Panel_tuner/Rotore_Note", typeof(Rotore));
+        panel.rotoreNote.GetComponent<Rotore>().rotateGradi = 30;
+        O("Canvas/Panel_command/Panel_tuner/img_rotore", typeof(Image));
+        O("Canvas/Panel_command/Panel_tuner/img_rotor_back", typeof(Image));
+        O("Canvas/Panel_command/Panel_tuner/btn_ottava", typeof(Image), typeof(Button));
+        O("Canvas/Panel_command/Panel_tuner/btn_scala", typeof(Image), typeof(Button));
+        O("Canvas/Panel_command/Panel_tuner").transform.localPosition = new Vector3(850, 0, 0);
+        foreach (string b in new[] { "btn_onOff", "btn_playStop", "img_isRun" })
+            O("Canvas/Panel_command/Panel_Play/" + b, typeof(Image), typeof(Button));
+        foreach (string b in new[] { "btn_setPlay", "btn_Tuner", "btn_Settings", "btn_record" })
+            O("Canvas/Panel_command/" + b, typeof(Image), typeof(Button));
+        O("Canvas/btn_hide", typeof(Image), typeof(Button));
+        Tours("Canvas/Panel_camera");
+        PanelRecordScr rec = O("Canvas/Panel_Record", typeof(Image), typeof(PanelRecordScr)).GetComponent<PanelRecordScr>();
+        rec.btn_exit = O("Canvas/Panel_Record/btn_exit", typeof(Image), typeof(Button)).GetComponent<Button>();
+        rec.btn_save = O("Canvas/Panel_Record/btn_save", typeof(Image), typeof(Button)).GetComponent<Button>();
+        rec.btn_load = O("Canvas/Panel_Record/btn_load", typeof(Image), typeof(Button)).GetComponent<Button>();
+        rec.txt_memAttiva = O("Canvas/Panel_Record/txt_memAttiva", typeof(Text)).GetComponent<Text>();
+        RecordPanel("Canvas/Panel_Record", "btn_mem", 6);
     }
 }

@@ -588,7 +588,7 @@ public class PanelControl : MonoBehaviour
         btnSelect[i].GetComponent<Button>().spriteState = st;
     }
 
-    private void changeOttava()
+    public void changeOttava()
     {
         // Octave cycles between 0 and 1.
         indiceOttava++;

@@ -44,7 +44,7 @@ public partial class Tuner {
         scala[4, 1] = 2;
         scala[5, 1] = 1;
         scala[6, 1] = 2;
-        scala[7, 1] = 1;
+        scala[7, 1] = 2;
 
         //modo Eolio o Minore (Modalità 0: modalità iniziale)
         scala[0, 2] = 0;
@@ -103,7 +103,7 @@ public partial class Tuner {
         index = index % 7;
         int v = 0;
         for (int b = 0; b < ottava; b++) {
-            // Rows 0 to 7 make up one octave, which sums to 12 for column 0.
+            // Rows 0 to 7 make up one octave, which sums to 12 for columns 0 and 1.
             for (int p = 0; p < 8; p++) {
                 v += scala[p + shift, codScala];
             }

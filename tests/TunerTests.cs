@@ -14,6 +14,8 @@ public class TunerTests
         // In minor the third is flat: C minor step 2 is D#.
         Assert.Equal("btn_nota_dd_of", tuner.getButton(3, 1, 2, true));
         Assert.Equal("b_0_d_d", tuner.getNote(3, 1, 0, 2));
+        // An octave is twelve semitones in minor too.
+        Assert.Equal("b_1_d_d", tuner.getNote(3, 1, 1, 2));
         // Steps past the seventh go up an octave: step 7 of C major is the next C.
         Assert.Equal("b_1_c_n", tuner.getNote(3, 0, 0, 7));
         Assert.Equal("btn_nota_cn_of", tuner.getButton(3, 0, 7, true));

@@ -14,6 +14,7 @@ public static partial class Scenes
         {
             case "mainMenu": MainMenu(); return true;
             case "BellElettric": BellElettric(); return true;
+            case "BellHammer": BellHammer(); return true;
         }
         return false;
     }
@@ -131,5 +132,41 @@ public static partial class Scenes
         rec.btn_load = O("Canvas/Panel_Record/btn_load", typeof(Image), typeof(Button)).GetComponent<Button>();
         rec.txt_memAttiva = O("Canvas/Panel_Record/txt_memAttiva", typeof(Text)).GetComponent<Text>();
         RecordPanel("Canvas/Panel_Record", "btn_mem", 6);
+    }
+
+    static void BellHammer()
+    {
+        MainCamera(typeof(BH_Camera));
+        Hammer[] hammers = new Hammer[12];
+        for (int i = 0; i < 12; i++)
+        {
+            O("bell" + (i + 1).ToString("00")).transform.position = new Vector3(i * 2, 0, 0);
+            GameObject hammer = O("bell" + (i + 1).ToString("00") + "/hammer", typeof(Hammer));
+            // The scene's pose: the up and down targets are then pitch 240 and 300 at yaw 90.
+            hammer.transform.localEulerAngles = new Vector3(300, 90, 0);
+            hammers[i] = hammer.GetComponent<Hammer>();
+        }
+        BhPanelControl panel = O("Canvas", typeof(BhPanelControl), typeof(LoadScene)).GetComponent<BhPanelControl>();
+        O("Canvas/Panel_Back").transform.localPosition = new Vector3(685, 0, 0);
+        panel.btnNote = new Button[12];
+        for (int i = 0; i < 12; i++)
+        {
+            int note = i;
+            panel.btnNote[i] = Touch("Canvas/Panel_Back/Panel_button/btn_note" + (i + 1).ToString("00"),
+                () => hammers[note].down(note), () => hammers[note].up(note)).AddComponent<Button>();
+        }
+        panel.rotoreNote = O("Canvas/Panel_Back/Panel_Tuner/Rotore_Note", typeof(Rotore));
+        panel.rotoreNote.GetComponent<Rotore>().rotateGradi = 30;
+        O("Canvas/Panel_Back/Panel_Tuner/img_rotore", typeof(Image));
+        O("Canvas/Panel_Back/Panel_Tuner/img_rotor_back", typeof(Image));
+        O("Canvas/Panel_Back/Panel_Tuner").transform.localPosition = new Vector3(1000, 0, 0);
+        foreach (string b in new[] { "btn_scala", "btn_Tuner", "btn_hidePannel", "btn_recPanel" })
+            O("Canvas/Panel_Back/" + b, typeof(Image), typeof(Button));
+        Tours("Canvas/Panel_camera");
+        O("Canvas/Panel_record", typeof(Image), typeof(BhPanelRecord));
+        foreach (string b in new[] { "btn_save", "btn_load", "btn_loop" })
+            O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
+        O("Canvas/Panel_record/txt_loadMem", typeof(Text));
+        RecordPanel("Canvas/Panel_record", "btn_mem", 6);
     }
 }

@@ -73,6 +73,8 @@ public class BhPanelControl : MonoBehaviour
 
         rec.playEvent += playEvent;
         rec.endPlayEvent += endPlayEvent;
+        rec.endPlayEvent += pnl_record.endPlayEvent;
+        rec.endRecordEvent += pnl_record.endRecordEvent;
         pnl_record.endLoadPanelEvent += endLoadEvent;
 
         for (int i = 0; i < numBells; i++)
@@ -120,6 +122,7 @@ public class BhPanelControl : MonoBehaviour
         
         rotoreScript = rotoreNote.GetComponent<Rotore>();
         rotoreScript.setIndexInv(tonalita);
+        codScala = scala;
         setNote();
     }
 

@@ -15,6 +15,7 @@ public static partial class Scenes
             case "mainMenu": MainMenu(); return true;
             case "BellElettric": BellElettric(); return true;
             case "BellHammer": BellHammer(); return true;
+            case "BellClock": BellClock(); return true;
         }
         return false;
     }
@@ -168,5 +169,31 @@ public static partial class Scenes
             O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
         O("Canvas/Panel_record/txt_loadMem", typeof(Text));
         RecordPanel("Canvas/Panel_record", "btn_mem", 6);
+    }
+
+    static void BellClock()
+    {
+        MainCamera(typeof(BckCamera));
+        BckHammer[] hammers = new BckHammer[3];
+        string[] bells = { "BellH", "BellQ", "Bell5m" };
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject hammer = O("Tower002/Bells/" + bells[i] + "/bell01/hammer", typeof(BckHammer));
+            // The scene's pose: the up and down targets are then pitch 240 and 300 at yaw 0.
+            hammer.transform.localEulerAngles = new Vector3(300, 0, 0);
+            hammers[i] = hammer.GetComponent<BckHammer>();
+        }
+        foreach (string hand in new[] { "centro", "sp_min", "sp_ore", "sp_sec" })
+            O("BckClock/" + hand).transform.localPosition = hand == "centro" ? Vector3.zero : new Vector3(0, 1, 0);
+        O("BckClock", typeof(BckClock));
+        BckPanelControl panel = O("Canvas", typeof(BckPanelControl), typeof(LoadScene)).GetComponent<BckPanelControl>();
+        panel.CameraClock = O("CameraClock", typeof(Camera)).GetComponent<Camera>();
+        panel.CameraBell = O("CameraBell", typeof(Camera)).GetComponent<Camera>();
+        Touch("Canvas/Panel_button/btnh", () => hammers[0].down(0), () => hammers[0].up(0)).AddComponent<Button>();
+        Touch("Canvas/Panel_button/btnq", () => hammers[1].down(1), () => hammers[1].up(1)).AddComponent<Button>();
+        O("Canvas/Panel_button/btnEvery", typeof(Image), typeof(Button));
+        O("Canvas/btn_hide", typeof(Image), typeof(Button));
+        Tours("Canvas/Panel_camera");
+        panel.pnl_Camera = Engine.FindPath("Canvas/Panel_camera");
     }
 }

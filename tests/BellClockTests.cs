@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+public class BellClockTests
+{
+    const string Panel = "click Canvas BckPanelControl.";
+    const string HourBell = "sound Tower002/Bells/BellH/bell01/hammer ";
+    const string QuarterBell = "sound Tower002/Bells/BellQ/bell01/hammer ";
+
+    static int Count(string text, string line) { return text.Split('\n').Count(l => l.StartsWith(line)); }
+
+    [Fact]
+    public void PlayNowStrikesTheHourThenTheQuarters()
+    {
+        // Away from second 0, where the chime also starts by itself.
+        while (DateTime.Now.Second >= 58 || DateTime.Now.Second == 0) Thread.Sleep(200);
+        using (var g = new Game("BellClock"))
+        {
+            // Early on the hammers' easing is too slow to strike; let the clock run a minute first.
+            g.Run("frames 3000");
+            DateTime now = DateTime.Now;
+            string o = g.Run(Panel + "PlayNow", "frames 1500");
+            int hours = now.Hour > 12 ? now.Hour - 12 : now.Hour;
+            Assert.Equal(hours, Count(o, HourBell));
+            Assert.Equal(now.Minute / 15, Count(o, QuarterBell));
+            if (hours > 0) Assert.Contains(HourBell + "sounds/b_0_a_n", o);
+            if (now.Minute >= 15) Assert.Contains(QuarterBell + "sounds/b_0_e_n", o);
+        }
+    }
+
+    [Fact]
+    public void PlayEveryStepsThroughItsChoicesAndAutoPlaySwitchesOff()
+    {
+        while (DateTime.Now.Second >= 58 || DateTime.Now.Second == 0) Thread.Sleep(200);
+        using (var g = new Game("BellClock"))
+        {
+            Assert.Equal("clock/clkeverymin01", g.Show("Canvas/Panel_button/btnEvery", "Image overrideSprite"));
+            foreach (string every in new[] { "05", "15", "30", "60", "00", "01" })
+            {
+                g.Run(Panel + "SetPlayEvery");
+                Assert.Equal("clock/clkeverymin" + every, g.Show("Canvas/Panel_button/btnEvery", "Image overrideSprite"));
+            }
+            g.Run("frames 3000", Panel + "AutoPlayOn");
+            Assert.DoesNotContain("sound", g.Run(Panel + "PlayNow", "frames 200"));
+            g.Run(Panel + "AutoPlayOn");
+            if (DateTime.Now.Hour % 12 > 0 || DateTime.Now.Minute >= 15)
+                Assert.Contains("sound Tower002", g.Run(Panel + "PlayNow", "frames 200"));
+        }
+    }
+
+    [Fact]
+    public void TheHandsTurnToTheCurrentTime()
+    {
+        using (var g = new Game("BellClock"))
+        {
+            DateTime before = DateTime.Now;
+            g.Run("frames 1");
+            DateTime after = DateTime.Now;
+            float sec = g.Vector("BckClock/sp_sec", "eulerAngles").z;
+            Assert.Contains(new[] { before.Second, after.Second }, s => Math.Abs((360 - s * 6) % 360 - sec) < 0.1);
+            float min = g.Vector("BckClock/sp_min", "eulerAngles").z;
+            Assert.Contains(new[] { before, after }, t => Math.Abs((360 - t.Minute * 6) % 360 - min) < 0.1);
+            float hour = g.Vector("BckClock/sp_ore", "eulerAngles").z;
+            Assert.Contains(new[] { before, after }, t => Math.Abs((720 - t.Hour * 30 - t.Minute * 0.5f) % 360 - hour) < 0.1);
+        }
+    }
+
+    [Fact]
+    public void CamerasToursAndPanels()
+    {
+        using (var g = new Game("BellClock"))
+        {
+            g.Run(Panel + "ShowClock");
+            Assert.Equal("True", g.Show("CameraClock", "Camera enabled"));
+            Assert.Equal("False", g.Show("CameraBell", "Camera enabled"));
+            g.Run(Panel + "ShowClock", Panel + "ShowBell");
+            Assert.Equal("False", g.Show("CameraClock", "Camera enabled"));
+            Assert.Equal("True", g.Show("CameraBell", "Camera enabled"));
+            g.Run(Panel + "showHideCameraPanel");
+            Assert.Contains("anim Main Camera Clock02", g.Run(Panel + "CameraStartTour 0"));
+            Assert.Equal("RGBA(0.000, 1.000, 0.000, 1.000)", g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
+            g.Run(Panel + "CameraStartTour 0");
+            Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
+            Assert.StartsWith("RGBA(1.000, 0.922", g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
+            g.Run(Panel + "CameraGoToHome");
+            Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));
+            g.Run(Panel + "ShowHide", "frames 200");
+            Assert.True(g.Vector("Canvas/Panel_button", "position").y < -450);
+            g.Run(Panel + "ShowHide", "frames 300");
+            Assert.Equal(0, g.Vector("Canvas/Panel_button", "position").y, 0);
+            Assert.Contains("scene mainMenu", g.Run("click Canvas LoadScene.LoadMainMenu"));
+        }
+    }
+}

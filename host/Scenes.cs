@@ -16,6 +16,7 @@ public static partial class Scenes
             case "BellElettric": BellElettric(); return true;
             case "BellHammer": BellHammer(); return true;
             case "BellClock": BellClock(); return true;
+            case "BellCarillon": BellCarillon(); return true;
         }
         return false;
     }
@@ -195,5 +196,32 @@ public static partial class Scenes
         O("Canvas/btn_hide", typeof(Image), typeof(Button));
         Tours("Canvas/Panel_camera");
         panel.pnl_Camera = Engine.FindPath("Canvas/Panel_camera");
+    }
+
+    static void BellCarillon()
+    {
+        MainCamera(typeof(BcCamera));
+        O("Canvas", typeof(BcPanel), typeof(LoadScene));
+        for (int i = 1; i <= 24; i++)
+        {
+            // Characters 5-6 and the last two are both the bell's number.
+            string bellName = "Bell_" + (i - 1).ToString("00");
+            BellCarillion bell = O(bellName, typeof(BellCarillion)).GetComponent<BellCarillion>();
+            bell.transform.position = new Vector3(i, 0, 0);
+            O(bellName + "/bell/Batoc", typeof(Rigidbody));
+            string key = "Canvas/Keyboard/Keyboard_" + (i <= 12 ? "dw" : "up") + "/btn_" + i.ToString("00");
+            BcButton button = null;
+            button = Touch(key, () => { bell.btn_down(); button.Down(); }, () => { bell.btn_up(); button.Up(); }).AddComponent<BcButton>();
+            O(key + "/Image", typeof(Image));
+        }
+        foreach (string b in new[] { "btn_record", "btn_hide" }) O("Canvas/Panel_0/" + b, typeof(Image), typeof(Button));
+        Tours("Canvas/Panel_0/Panel_camera");
+        O("Canvas/Panel_record", typeof(Image), typeof(BcPanelRec));
+        foreach (string b in new[] { "btn_loop", "btn_track1", "btn_track2", "btn_record", "btn_save", "btn_load" })
+            O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
+        O("Canvas/Panel_record/btn_track1/Text", typeof(Text));
+        O("Canvas/Panel_record/btn_track2/Text", typeof(Text));
+        O("Canvas/Panel_record/txt_loadMem", typeof(Text));
+        RecordPanel("Canvas/Panel_record", "btn_mem", 6);
     }
 }

@@ -219,6 +219,7 @@ public class BcPanel:MonoBehaviour {
 		// object is not unsubscribed.
 		BcRecorder.playEvent+=playEvent;
 		BcRecorder.endPlayEvent+=EndPlayEvent;
+		BcRecorder.endRecordEvent+=EndPlayEvent;
 
 	}
 	// Update is called once per frame
@@ -270,8 +271,8 @@ public class BcPanel:MonoBehaviour {
 			// Each tick moves the panel a fraction (deltaTime * 2) of the remaining distance, so
 			// it eases in toward the target.
 			pnl_keyb.transform.localPosition = Vector3.Lerp(pnl_keyb.transform.localPosition, pnl_keyb_Target,  Time.deltaTime * 2);
-			if((pnl_keyb.transform.localPosition.x <= (pnl_keyb_origPosiz.y+1) && keyboardIsActive)||
-			   (pnl_keyb.transform.localPosition.y >= (pnl_keyb_Target.x-1)&& !keyboardIsActive)){
+			if((pnl_keyb.transform.localPosition.y >= (pnl_keyb_origPosiz.y-1) && keyboardIsActive)||
+			   (pnl_keyb.transform.localPosition.y <= (pnl_keyb_Target.y+1)&& !keyboardIsActive)){
 				isRunMoveKebPanel=false;
 			}
 		}
@@ -571,8 +572,9 @@ public class BcRecorder:MonoBehaviour {
 	/// <param name="game">Game.</param>
 	/// <param name="index">Index.</param>
 	public static void Load (string game, int index){
-		// startRec opens the current trackRec for writing, and loadProcess switches trackRec per
-		// line. stopRec then recomputes counts and end times from what was loaded.
+		// Both tracks are emptied, startRec opens the current trackRec for writing, and loadProcess
+		// switches trackRec per line. stopRec then recomputes counts and end times from what was loaded.
+		indexTrack[0]=indexTrack[1]=0;
 		startRec();
 		loadProcess(System.IO.File.ReadAllText(System.IO.Path.Combine (Application.persistentDataPath, game +"_"+ Convert.ToSingle(index)+".blr")));
 		stopRec();

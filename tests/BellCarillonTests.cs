@@ -9,9 +9,9 @@ public class BellCarillonTests
 
     static string Key(int n) { return "Canvas/Keyboard/Keyboard_" + (n <= 12 ? "dw" : "up") + "/btn_" + n.ToString("00"); }
 
-    static void Press(Game g, int key)
+    static void Press(Game g, int key, int hold = 10)
     {
-        g.Run("down " + Key(key), "frames 10", "up " + Key(key), "frames 10");
+        g.Run("down " + Key(key), "frames " + hold, "up " + Key(key), "frames 10");
     }
 
     static int Count(string text, string s) { return text.Split('\n').Count(l => l.Contains(s)); }
@@ -74,7 +74,8 @@ public class BellCarillonTests
             g.Run(Rec + "StartRecord", "frames 5");
             Press(g, 3);
             g.Run(Rec + "Open", Rec + "Set_track 2", Rec + "Set_track 1", Rec + "StartRecord", "frames 5");
-            Press(g, 15);
+            // The second track is the longer, so the first one's notes all play.
+            Press(g, 15, 40);
             g.Run(Rec + "Open", Rec + "clickMemoryButton 2");
             Assert.Equal("False", g.Show("Canvas/Panel_record/btn_load", "active"));
             g.Run(Rec + "pnlsave", Rec + "PopUpManage OK");
@@ -83,7 +84,7 @@ public class BellCarillonTests
             g.Run(Rec + "clickMemoryButton 2", Rec + "pnlload", Rec + "PopUpManage cancel");
             Assert.Equal("False", g.Show("Canvas/Panel_record/pnl_conf", "active"));
             g.Run(Rec + "pnlload", Rec + "PopUpManage OK", Rec + "Set_track 1");
-            string play = g.Run(Rec + "StartPlay", "frames 60");
+            string play = g.Run(Rec + "StartPlay", "frames 80");
             Assert.Equal(1, Count(play, "sound Bell_02"));
             Assert.Equal(1, Count(play, "sound Bell_14"));
             g.Run(Rec + "Open", Rec + "clickMemoryButton 3");

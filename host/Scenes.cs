@@ -17,6 +17,7 @@ public static partial class Scenes
             case "BellHammer": BellHammer(); return true;
             case "BellClock": BellClock(); return true;
             case "BellCarillon": BellCarillon(); return true;
+            case "BellRope": BellRope(); return true;
         }
         return false;
     }
@@ -221,6 +222,45 @@ public static partial class Scenes
             O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
         O("Canvas/Panel_record/btn_track1/Text", typeof(Text));
         O("Canvas/Panel_record/btn_track2/Text", typeof(Text));
+        O("Canvas/Panel_record/txt_loadMem", typeof(Text));
+        RecordPanel("Canvas/Panel_record", "btn_mem", 6);
+    }
+
+    static void BellRope()
+    {
+        MainCamera(typeof(RopeCamera));
+        RopeMove[] moves = new RopeMove[7];
+        for (int i = 1; i <= 6; i++)
+        {
+            string bell = "Bell0" + i;
+            moves[i] = O(bell, typeof(RopeMove)).GetComponent<RopeMove>();
+            moves[i].transform.position = new Vector3(i * 3, 0, 0);
+            O(bell + "/RigidRope", typeof(Rigidbody)).transform.localPosition = new Vector3(0, -5, 0);
+            O(bell + "/Ruota", typeof(Rigidbody));
+            O(bell + "/Hand", typeof(Renderer));
+            O(bell + "/BellGroup", typeof(RopeBell));
+            O(bell + "/BellGroup/Batoc", typeof(Rigidbody));
+            string segment = bell + "/Rope/FirstRope";
+            for (int s = 0; s < 3; s++, segment += "/Rope0" + (s + 1))
+                O(segment, typeof(Rope), typeof(Rigidbody), typeof(CharacterJoint)).transform.localPosition = new Vector3(0, -1, 0);
+        }
+        O("Canvas", typeof(RopeCommand), typeof(RopePanel), typeof(LoadScene));
+        O("Canvas/pnl_wait", typeof(Image));
+        for (int i = 1; i <= 6; i++)
+        {
+            RopeMove move = moves[i];
+            Touch("Canvas/Panel_button/btn0" + i, () => move.ForceToBellDw(), () => move.ForceToBellUp()).AddComponent<RopeButton>();
+            O("Canvas/Panel_button/btn0" + i + "/RawImage", typeof(RectTransform), typeof(RawImage));
+            O("Canvas/Panel_set/Panel_Note/ddb_nota" + i, typeof(Dropdown));
+        }
+        foreach (string slider in new[] { "sld_oil", "sld_force", "sld_friction" }) O("Canvas/Panel_set/" + slider, typeof(Slider));
+        foreach (string b in new[] { "btn_record", "btn_set" }) O("Canvas/Panel_0/" + b, typeof(Image), typeof(Button));
+        O("Canvas/btn_hide", typeof(Image), typeof(Button));
+        O("Canvas/btn_camera", typeof(Image), typeof(Button));
+        Tours("Canvas/Panel_camera");
+        O("Canvas/Panel_record", typeof(Image), typeof(RopePanelRec));
+        foreach (string b in new[] { "btn_loop", "btn_save", "btn_load" })
+            O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
         O("Canvas/Panel_record/txt_loadMem", typeof(Text));
         RecordPanel("Canvas/Panel_record", "btn_mem", 6);
     }

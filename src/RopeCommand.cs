@@ -24,6 +24,7 @@ public class RopeCommand : MonoBehaviour
 
         RopeRecorder.playEvent += new RopeRecorder.PlayDelegate(playEvent);
         RopeRecorder.endPlayEvent += new RopeRecorder.EndPlayDelegate(EndPlayEvent);
+        RopeRecorder.endRecordEvent += new RopeRecorder.EndRecordDelegate(EndPlayEvent);
         RopeMove.EndStartModeEvent += new RopeMove.EndStartModeDelegate(EndStartModeEvent);
 
 

@@ -262,11 +262,11 @@ public class RopePanelRec : MonoBehaviour {
             PopUpClose();
         }
     }
-    void pnlload() {
+    public void pnlload() {
         popUpOpen("load", "load ?");
 
     }
-    void pnlsave() {
+    public void pnlsave() {
         popUpOpen("save", "save ?");
     }
     void popUpOpen(string tipo, string text) {

@@ -18,6 +18,7 @@ public static partial class Scenes
             case "BellClock": BellClock(); return true;
             case "BellCarillon": BellCarillon(); return true;
             case "BellRope": BellRope(); return true;
+            case "mainScene": MainScene(); return true;
         }
         return false;
     }
@@ -263,5 +264,50 @@ public static partial class Scenes
             O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
         O("Canvas/Panel_record/txt_loadMem", typeof(Text));
         RecordPanel("Canvas/Panel_record", "btn_mem", 6);
+    }
+
+    static void MainScene()
+    {
+        MainCamera(typeof(camera));
+        Engine.FindPath("Main Camera").transform.position = new Vector3(0, 10, 100);
+        Engine.FindPath("Main Camera").GetComponent<camera>().center = O("center");
+        bellScript[] bells = new bellScript[5];
+        for (int i = 1; i <= 4; i++)
+        {
+            string bell = "bell0" + i;
+            bells[i] = O(bell, typeof(Rigidbody), typeof(bellScript)).GetComponent<bellScript>();
+            bells[i].transform.position = new Vector3(i * 5, 0, 0);
+            // The hands are the fourth and fifth children.
+            foreach (string child in new[] { "Batoc", "Body", "Yoke" }) O(bell + "/" + child, child == "Batoc" ? new[] { typeof(Rigidbody) } : new Type[0]);
+            O(bell + "/HandSx", typeof(Animator), typeof(Renderer));
+            O(bell + "/HandDx", typeof(Animator), typeof(Renderer));
+        }
+        rec_manager rec = O("UI", typeof(rec_manager), typeof(guiManage), typeof(LoadScene)).GetComponent<rec_manager>();
+        rec.icon_open = new Sprite { name = "icon_open" };
+        rec.icon_stopRec = new Sprite { name = "icon_stopRec" };
+        rec.icon_stopPlay = new Sprite { name = "icon_stopPlay" };
+        rec.icon_Progress = new Sprite { name = "icon_Progress" };
+        O("UI/pnl_rec/pnl_conf/Text", typeof(Text));
+        foreach (string b in new[] { "btn_save", "btn_load" }) O("UI/pnl_rec/" + b, typeof(Image), typeof(Button));
+        O("UI/pnl_rec/txt_loadMem", typeof(Text));
+        for (int i = 1; i <= 6; i++)
+        {
+            O("UI/pnl_rec/btn_mem" + i, typeof(Image), typeof(Button)).tag = "btn_memory";
+            O("UI/pnl_rec/btn_mem" + i + "/Text", typeof(Text));
+        }
+        O("UI/pnl_command/btn_rec", typeof(Image), typeof(Button));
+        O("UI/pnl_command/btn_rec/Image", typeof(Image));
+        for (int i = 1; i <= 4; i++)
+        {
+            int n = i;
+            Touch("UI/pnl_command/btn_0" + i, () => { bells[n].applyForceOn(); rec.btnDw(n); }, () => { bells[n].applyForceOff(); rec.btnUp(n); }).AddComponent<Button>();
+        }
+        for (int i = 1; i <= 4; i++) O("UI/pnl_settings/dd_tune_" + i, typeof(Dropdown));
+        O("UI/pnl_settings/slider_oil", typeof(Slider)).GetComponent<Slider>().value = 50;
+        O("UI/pnl_settings/slider_force", typeof(Slider)).GetComponent<Slider>().value = 0.8f;
+        O("UI/pnl_settings/dd_forceDriection", typeof(Dropdown));
+        gui_command icon = O("UI/pnl_command/icon_bell01", typeof(gui_command)).GetComponent<gui_command>();
+        icon.bell = bells[1].gameObject;
+        O("UI/pnl_command/icon_bell01/img_btn", typeof(Image));
     }
 }

@@ -47,6 +47,13 @@ public class BellClockTests
             g.Run(Panel + "AutoPlayOn");
             if (DateTime.Now.Hour % 12 > 0 || DateTime.Now.Minute >= 15)
                 Assert.Contains("sound Tower002", g.Run(Panel + "PlayNow", "frames 200"));
+            // Every minute: the chime starts by itself at second 0, frames taking their wall-clock time.
+            g.Run("frames 1500");
+            while (DateTime.Now.Second != 59) Thread.Sleep(100);
+            string auto = "";
+            while (DateTime.Now.Second != 2) { auto += g.Run("frames 1"); Thread.Sleep(20); }
+            auto += g.Run("frames 100");
+            if (DateTime.Now.Hour % 12 > 0 || DateTime.Now.Minute >= 15) Assert.Contains("sound Tower002", auto);
         }
     }
 

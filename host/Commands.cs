@@ -64,38 +64,38 @@ public static class Commands
         return true;
     }
 
-    static Component Find(GameObject g, string componentName)
+    /// <summary>The component named by "Component.Member" on the object, and the member's name.</summary>
+    static Component Find(GameObject g, string member, out string name)
     {
-        Component c = g.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == componentName);
-        if (c == null) Engine.Print("no component " + componentName + " on " + g.name);
+        string[] cm = member.Split('.');
+        name = cm.Length == 2 ? cm[1] : null;
+        if (name == null) return null;
+        Component c = g.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == cm[0]);
+        if (c == null) Engine.Print("no component " + cm[0] + " on " + g.name);
         return c;
     }
 
     /// <summary>What a button's On Click entry does: that public method, with no argument or one.</summary>
     static bool Click(GameObject g, string member, string arg)
     {
-        string[] cm = member.Split('.');
-        if (cm.Length != 2) return false;
-        Component c = Find(g, cm[0]);
-        if (c == null) return true;
+        Component c = Find(g, member, out string name);
+        if (c == null) return name != null;
         MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .FirstOrDefault(x => x.Name == cm[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
+            .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (arg == null ? 0 : 1));
         if (m == null) { Engine.Print("no method " + member); return true; }
         object[] args = arg == null ? new object[0] : new[] { Parse(arg, m.GetParameters()[0].ParameterType) };
         try { m.Invoke(c, args); }
-        catch (TargetInvocationException e) { Engine.Error(c, cm[1], e.InnerException); }
+        catch (TargetInvocationException e) { Engine.Error(c, name, e.InnerException); }
         return true;
     }
 
     /// <summary>What dragging a slider or choosing a dropdown entry does: sets that public member.</summary>
     static bool Set(GameObject g, string member, string value)
     {
-        string[] cm = member.Split('.');
-        if (cm.Length != 2) return false;
-        Component c = Find(g, cm[0]);
-        if (c == null) return true;
-        FieldInfo f = c.GetType().GetField(cm[1]);
-        PropertyInfo p = c.GetType().GetProperty(cm[1]);
+        Component c = Find(g, member, out string name);
+        if (c == null) return name != null;
+        FieldInfo f = c.GetType().GetField(name);
+        PropertyInfo p = c.GetType().GetProperty(name);
         if (f != null) f.SetValue(c, Parse(value, f.FieldType));
         else if (p != null && p.CanWrite) p.SetValue(c, Parse(value, p.PropertyType));
         else Engine.Print("no member " + member);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -79,6 +80,16 @@ public static partial class Scenes
         }
         O(panel + "/pnl_conf", typeof(Image)).tag = "pnl_conf";
         O(panel + "/pnl_conf/Text", typeof(Text));
+    }
+
+    /// <summary>Canvas/Panel_record with its script, its buttons, txt_loadMem, memory slots and popup.</summary>
+    static void TakePanel(Type script, params string[] buttons)
+    {
+        O("Canvas/Panel_record", typeof(Image), script);
+        foreach (string b in new[] { "btn_loop", "btn_save", "btn_load" }.Concat(buttons))
+            O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
+        O("Canvas/Panel_record/txt_loadMem", typeof(Text));
+        RecordPanel("Canvas/Panel_record", "btn_mem", 6);
     }
 
     static void MainCamera(params Type[] scripts)
@@ -167,11 +178,7 @@ public static partial class Scenes
         foreach (string b in new[] { "btn_scala", "btn_Tuner", "btn_hidePannel", "btn_recPanel" })
             O("Canvas/Panel_Back/" + b, typeof(Image), typeof(Button));
         Tours("Canvas/Panel_camera");
-        O("Canvas/Panel_record", typeof(Image), typeof(BhPanelRecord));
-        foreach (string b in new[] { "btn_save", "btn_load", "btn_loop" })
-            O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
-        O("Canvas/Panel_record/txt_loadMem", typeof(Text));
-        RecordPanel("Canvas/Panel_record", "btn_mem", 6);
+        TakePanel(typeof(BhPanelRecord));
     }
 
     static void BellClock()
@@ -218,13 +225,9 @@ public static partial class Scenes
         }
         foreach (string b in new[] { "btn_record", "btn_hide" }) O("Canvas/Panel_0/" + b, typeof(Image), typeof(Button));
         Tours("Canvas/Panel_0/Panel_camera");
-        O("Canvas/Panel_record", typeof(Image), typeof(BcPanelRec));
-        foreach (string b in new[] { "btn_loop", "btn_track1", "btn_track2", "btn_record", "btn_save", "btn_load" })
-            O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
+        TakePanel(typeof(BcPanelRec), "btn_track1", "btn_track2", "btn_record");
         O("Canvas/Panel_record/btn_track1/Text", typeof(Text));
         O("Canvas/Panel_record/btn_track2/Text", typeof(Text));
-        O("Canvas/Panel_record/txt_loadMem", typeof(Text));
-        RecordPanel("Canvas/Panel_record", "btn_mem", 6);
     }
 
     static void BellRope()
@@ -259,11 +262,7 @@ public static partial class Scenes
         O("Canvas/btn_hide", typeof(Image), typeof(Button));
         O("Canvas/btn_camera", typeof(Image), typeof(Button));
         Tours("Canvas/Panel_camera");
-        O("Canvas/Panel_record", typeof(Image), typeof(RopePanelRec));
-        foreach (string b in new[] { "btn_loop", "btn_save", "btn_load" })
-            O("Canvas/Panel_record/" + b, typeof(Image), typeof(Button));
-        O("Canvas/Panel_record/txt_loadMem", typeof(Text));
-        RecordPanel("Canvas/Panel_record", "btn_mem", 6);
+        TakePanel(typeof(RopePanelRec));
     }
 
     static void MainScene()

@@ -58,4 +58,17 @@ public class MainMenuTests
             Assert.Equal(283, g.Vector("img_rotore", "eulerAngles").z, 0);
         }
     }
+
+    [Fact]
+    public void AWrongCommandOrPathPrintsOneLineAndTheHostGoesOn()
+    {
+        using (var g = new Game("mainMenu"))
+        {
+            Assert.Equal(1, g.Run("ring the bells").Trim().Split('\n').Length);
+            Assert.Equal(1, g.Run("show Nowhere/At_all").Trim().Split('\n').Length);
+            Assert.Equal(1, g.Run("click Canvas LoadScene.noSuchMethod").Trim().Split('\n').Length);
+            Assert.Equal(1, g.Run("frames many").Trim().Split('\n').Length);
+            Assert.StartsWith("url ", g.Run("click Canvas LoadScene.privacy"));
+        }
+    }
 }

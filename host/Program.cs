@@ -7,7 +7,6 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Console.Out.Flush();
         Start(args.Length > 0 ? args[0] : "mainMenu", args.Length > 1 ? args[1] : "data");
         string line;
         while ((line = Console.In.ReadLine()) != null)

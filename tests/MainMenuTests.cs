@@ -64,10 +64,10 @@ public class MainMenuTests
     {
         using (var g = new Game("mainMenu"))
         {
-            Assert.Equal(1, g.Run("ring the bells").Trim().Split('\n').Length);
-            Assert.Equal(1, g.Run("show Nowhere/At_all").Trim().Split('\n').Length);
-            Assert.Equal(1, g.Run("click Canvas LoadScene.noSuchMethod").Trim().Split('\n').Length);
-            Assert.Equal(1, g.Run("frames many").Trim().Split('\n').Length);
+            Assert.Single(g.Run("ring the bells").Trim().Split('\n'));
+            Assert.Single(g.Run("show Nowhere/At_all").Trim().Split('\n'));
+            Assert.Single(g.Run("click Canvas LoadScene.noSuchMethod").Trim().Split('\n'));
+            Assert.Single(g.Run("frames many").Trim().Split('\n'));
             Assert.StartsWith("url ", g.Run("click Canvas LoadScene.privacy"));
         }
     }

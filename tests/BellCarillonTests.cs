@@ -14,8 +14,6 @@ public class BellCarillonTests
         g.Run("down " + Key(key), "frames " + hold, "up " + Key(key), "frames 10");
     }
 
-    static int Count(string text, string s) { return text.Split('\n').Count(l => l.Contains(s)); }
-
     [Fact]
     public void AKeyRingsItsBellAndPushesTheClapperWhileHeld()
     {
@@ -51,11 +49,11 @@ public class BellCarillonTests
             Assert.Equal("Button/btn_plaing", g.Show(Dial, "Image sprite"));
             Assert.NotEqual(0, g.Vector(Dial, "eulerAngles").z);
             play += g.Run("frames 40");
-            Assert.Equal(1, Count(play, "sound Bell_02"));
-            Assert.Equal(1, Count(play, "sound Bell_14"));
+            Assert.Equal(1, Game.Count(play, "sound Bell_02"));
+            Assert.Equal(1, Game.Count(play, "sound Bell_14"));
             Assert.Equal("icons/38-01", g.Show(Dial, "Image sprite"));
             g.Run(Rec + "Open", Rec + "SetLoop");
-            Assert.True(Count(g.Run(Rec + "StartPlay", "frames 200"), "sound Bell_14") > 2);
+            Assert.True(Game.Count(g.Run(Rec + "StartPlay", "frames 200"), "sound Bell_14") > 2);
             g.Run(Rec + "Open", Rec + "SetLoop", Rec + "Set_track 2", Rec + "StartRecord", "down " + Key(5));
             string capped = g.Run("frames 15010");
             Assert.DoesNotContain("error", capped);
@@ -80,13 +78,13 @@ public class BellCarillonTests
             Assert.Equal("False", g.Show("Canvas/Panel_record/btn_load", "active"));
             g.Run(Rec + "pnlsave", Rec + "PopUpManage OK");
             Assert.True(File.Exists(Path.Combine(g.Data, "bellcarillon_2.blr")));
-            Assert.StartsWith("RGBA(1.000, 0.922", g.Show("Canvas/Panel_record/btn_mem2/Text", "Text color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_record/btn_mem2/Text", "Text color"));
             g.Run(Rec + "clickMemoryButton 2", Rec + "pnlload", Rec + "PopUpManage cancel");
             Assert.Equal("False", g.Show("Canvas/Panel_record/pnl_conf", "active"));
             g.Run(Rec + "pnlload", Rec + "PopUpManage OK", Rec + "Set_track 1");
             string play = g.Run(Rec + "StartPlay", "frames 80");
-            Assert.Equal(1, Count(play, "sound Bell_02"));
-            Assert.Equal(1, Count(play, "sound Bell_14"));
+            Assert.Equal(1, Game.Count(play, "sound Bell_02"));
+            Assert.Equal(1, Game.Count(play, "sound Bell_14"));
             g.Run(Rec + "Open", Rec + "clickMemoryButton 3");
             Assert.Equal("False", g.Show("Canvas/Panel_record/btn_load", "active"));
         }
@@ -102,10 +100,10 @@ public class BellCarillonTests
             Assert.Equal("True", g.Show("Canvas/Panel_0/Panel_camera", "active"));
             Assert.Contains("anim Main Camera CarillionAnim02", g.Run(Cam + "StartTour02"));
             Assert.Equal("True", g.Show("Main Camera", "Animator enabled"));
-            Assert.Equal("RGBA(0.000, 1.000, 0.000, 1.000)", g.Show("Canvas/Panel_0/Panel_camera/btn_tour_02", "Image color"));
+            Assert.Equal(Game.Green, g.Show("Canvas/Panel_0/Panel_camera/btn_tour_02", "Image color"));
             g.Run(Cam + "StartTour02");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
-            Assert.StartsWith("RGBA(1.000, 0.922", g.Show("Canvas/Panel_0/Panel_camera/btn_tour_02", "Image color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_0/Panel_camera/btn_tour_02", "Image color"));
             g.Run(Cam + "StartTour03", Cam + "goToHome");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             Assert.Equal("RGBA(0.000, 0.000, 0.000, 0.000)", g.Show("Canvas/Panel_0/Panel_camera/btn_tour_03", "Image color"));

@@ -9,8 +9,6 @@ public class BellClockTests
     const string HourBell = "sound Tower002/Bells/BellH/bell01/hammer ";
     const string QuarterBell = "sound Tower002/Bells/BellQ/bell01/hammer ";
 
-    static int Count(string text, string line) { return text.Split('\n').Count(l => l.StartsWith(line)); }
-
     [Fact]
     public void PlayNowStrikesTheHourThenTheQuarters()
     {
@@ -23,8 +21,8 @@ public class BellClockTests
             DateTime now = DateTime.Now;
             string o = g.Run(Panel + "PlayNow", "frames 1500");
             int hours = now.Hour > 12 ? now.Hour - 12 : now.Hour;
-            Assert.Equal(hours, Count(o, HourBell));
-            Assert.Equal(now.Minute / 15, Count(o, QuarterBell));
+            Assert.Equal(hours, Game.Count(o, HourBell));
+            Assert.Equal(now.Minute / 15, Game.Count(o, QuarterBell));
             if (hours > 0) Assert.Contains(HourBell + "sounds/b_0_a_n", o);
             if (now.Minute >= 15) Assert.Contains(QuarterBell + "sounds/b_0_e_n", o);
         }
@@ -87,10 +85,10 @@ public class BellClockTests
             Assert.Equal("True", g.Show("CameraBell", "Camera enabled"));
             g.Run(Panel + "showHideCameraPanel");
             Assert.Contains("anim Main Camera Clock02", g.Run(Panel + "CameraStartTour 0"));
-            Assert.Equal("RGBA(0.000, 1.000, 0.000, 1.000)", g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
+            Assert.Equal(Game.Green, g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
             g.Run(Panel + "CameraStartTour 0");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
-            Assert.StartsWith("RGBA(1.000, 0.922", g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
             g.Run(Panel + "CameraGoToHome");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));
             g.Run(Panel + "ShowHide", "frames 200");

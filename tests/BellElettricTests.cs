@@ -113,7 +113,7 @@ public class BellElettricTests
             Assert.Equal("False", g.Show("Canvas/Panel_Record/btn_load", "active"));
             g.Run(rec + "pnlsave", rec + "popUpManage OK");
             Assert.True(File.Exists(Path.Combine(g.Data, "eb_3.blr")));
-            Assert.StartsWith("RGBA(1.000, 0.922", g.Show("Canvas/Panel_Record/btn_mem3/Text", "Text color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_Record/btn_mem3/Text", "Text color"));
             g.Run(Panel + "setScala", Panel + "changeOttava");
             g.Run(rec + "clickMemoryButton 3", rec + "pnlload", rec + "popUpManage no");
             Assert.Equal("Button/btn_min_of", Sprite(g, Cmd + "Panel_tuner/btn_scala"));
@@ -134,10 +134,10 @@ public class BellElettricTests
         {
             g.Run(Panel + "showHideCameraPanel");
             Assert.Contains("anim Main Camera ElectricB_Internal01", g.Run(Panel + "cameraStartTour 1"));
-            Assert.Equal("RGBA(0.000, 1.000, 0.000, 1.000)", g.Show("Canvas/Panel_camera/btn_tour_02", "Image color"));
+            Assert.Equal(Game.Green, g.Show("Canvas/Panel_camera/btn_tour_02", "Image color"));
             Assert.Equal("True", g.Show("Main Camera", "Animator enabled"));
             g.Run(Panel + "cameraStartTour 1");
-            Assert.StartsWith("RGBA(1.000, 0.922", g.Show("Canvas/Panel_camera/btn_tour_02", "Image color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_02", "Image color"));
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             g.Run(Panel + "cameraGoToHome");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));

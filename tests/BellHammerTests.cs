@@ -6,7 +6,6 @@ public class BellHammerTests
     const string Notes = "Canvas/Panel_Back/Panel_button/btn_note";
     const string Rec = "click Canvas/Panel_record BhPanelRecord.";
     const string Panel = "click Canvas BhPanelControl.";
-    const string Yellow = "RGBA(1.000, 0.922, 0.016, 1.000)";
 
     static string Press(Game g, int note, int frames)
     {
@@ -16,7 +15,7 @@ public class BellHammerTests
     /// <summary>Loop is kept across scenes and toggled as the panel starts: set it as wanted.</summary>
     static void Loop(Game g, bool on)
     {
-        if ((g.Show("Canvas/Panel_record/btn_loop", "Image color") == Yellow) != on) g.Run(Rec + "setLoop");
+        if ((g.Show("Canvas/Panel_record/btn_loop", "Image color") == Game.Yellow) != on) g.Run(Rec + "setLoop");
     }
 
     [Fact]
@@ -96,7 +95,7 @@ public class BellHammerTests
             Assert.Equal("False", g.Show("Canvas/Panel_record/btn_load", "active"));
             g.Run(Rec + "pnlsave", Rec + "popUpManage OK");
             Assert.True(File.Exists(Path.Combine(g.Data, "bellhammer_2.blr")));
-            Assert.Equal(Yellow, g.Show("Canvas/Panel_record/btn_mem2/Text", "Text color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_record/btn_mem2/Text", "Text color"));
             g.Run(Panel + "setScala", "click Canvas/Panel_Back/Panel_Tuner/Rotore_Note Rotore.rotateButtonDw", Panel + "setNote");
             Assert.Equal("Button/Note/btn_nota_ad_of", g.Show(Notes + "01", "Image sprite"));
             g.Run(Rec + "clickMemoryButton 2", Rec + "pnlload", Rec + "popUpManage OK");
@@ -114,9 +113,9 @@ public class BellHammerTests
         {
             g.Run(Panel + "showHideCameraPanel");
             Assert.Contains("anim Main Camera HammerB_External2_Camera", g.Run(Panel + "cameraStartTour 2"));
-            Assert.Equal("RGBA(0.000, 1.000, 0.000, 1.000)", g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
+            Assert.Equal(Game.Green, g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
             g.Run(Panel + "cameraStartTour 2");
-            Assert.Equal(Yellow, g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             g.Run(Panel + "cameraGoToHome");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));

@@ -140,10 +140,10 @@ public class BellRopeTests
             g.Run(Cam + "PnlCamera_ShowHide");
             Assert.Contains("anim Main Camera RopeAnim01", g.Run(Cam + "startTourInt"));
             Assert.Equal("True", g.Show("Main Camera", "Animator enabled"));
-            Assert.Equal("RGBA(0.000, 1.000, 0.000, 1.000)", g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
+            Assert.Equal(Game.Green, g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
             Assert.Contains("anim Main Camera RopeAnim03", g.Run(Cam + "startTour03"));
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
-            Assert.StartsWith("RGBA(1.000, 0.922", g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
+            Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
             g.Run(Cam + "goToHome", Cam + "PnlCamera_ShowHide");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));
             g.Run(Set + "ShowHide");

@@ -14,6 +14,11 @@ public sealed class Game : IDisposable
     readonly TextWriter console = Console.Out;
     public readonly string Data = Path.Combine(Path.GetTempPath(), "bells-" + Guid.NewGuid().ToString("N"));
     public readonly string Started;
+    public const string Green = "RGBA(0.000, 1.000, 0.000, 1.000)";
+    public const string Yellow = "RGBA(1.000, 0.922, 0.016, 1.000)";
+
+    /// <summary>How many printed lines hold s.</summary>
+    public static int Count(string text, string s) { return text.Split('\n').Count(l => l.Contains(s)); }
 
     public Game(string scene)
     {

@@ -575,6 +575,7 @@ public class BcRecorder:MonoBehaviour {
 		// Both tracks are emptied, startRec opens the current trackRec for writing, and loadProcess
 		// switches trackRec per line. stopRec then recomputes counts and end times from what was loaded.
 		indexTrack[0]=indexTrack[1]=0;
+		Array.Clear(rec,0,rec.Length);
 		startRec();
 		loadProcess(System.IO.File.ReadAllText(System.IO.Path.Combine (Application.persistentDataPath, game +"_"+ Convert.ToSingle(index)+".blr")));
 		stopRec();

@@ -79,12 +79,19 @@ public class BellCarillonTests
             g.Run(Rec + "pnlsave", Rec + "PopUpManage OK");
             Assert.True(File.Exists(Path.Combine(g.Data, "bellcarillon_2.blr")));
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_record/btn_mem2/Text", "Text color"));
-            g.Run(Rec + "clickMemoryButton 2", Rec + "pnlload", Rec + "PopUpManage cancel");
+            // Unsaved takes on both tracks, the first track's longer than the slot's; the load replaces both.
+            g.Run(Rec + "Set_track 1", Rec + "Set_track 2", Rec + "StartRecord", "frames 5");
+            Press(g, 5);
+            Press(g, 5);
+            g.Run(Rec + "Open", Rec + "Set_track 2", Rec + "Set_track 1", Rec + "StartRecord", "frames 5");
+            Press(g, 7);
+            g.Run(Rec + "Open", Rec + "Set_track 1", Rec + "clickMemoryButton 2", Rec + "pnlload", Rec + "PopUpManage cancel");
             Assert.Equal("False", g.Show("Canvas/Panel_record/pnl_conf", "active"));
-            g.Run(Rec + "pnlload", Rec + "PopUpManage OK", Rec + "Set_track 1");
+            g.Run(Rec + "pnlload", Rec + "PopUpManage OK");
             string play = g.Run(Rec + "StartPlay", "frames 80");
             Assert.Equal(1, Game.Count(play, "sound Bell_02"));
             Assert.Equal(1, Game.Count(play, "sound Bell_14"));
+            Assert.Equal(0, Game.Count(play, "sound Bell_04") + Game.Count(play, "sound Bell_06"));
             g.Run(Rec + "Open", Rec + "clickMemoryButton 3");
             Assert.Equal("False", g.Show("Canvas/Panel_record/btn_load", "active"));
         }

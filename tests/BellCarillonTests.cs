@@ -111,7 +111,8 @@ public class BellCarillonTests
             g.Run(Cam + "StartTour02");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_0/Panel_camera/btn_tour_02", "Image color"));
-            g.Run(Cam + "StartTour03", Cam + "goToHome");
+            g.Run(Cam + "StartTour03");
+            g.CameraGoesHome(Cam + "goToHome");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             Assert.Equal("RGBA(0.000, 0.000, 0.000, 0.000)", g.Show("Canvas/Panel_0/Panel_camera/btn_tour_03", "Image color"));
             g.Run("click Canvas BcPanel.HideShowKeyboard", "frames 200");

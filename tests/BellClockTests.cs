@@ -89,7 +89,7 @@ public class BellClockTests
             g.Run(Panel + "CameraStartTour 0");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_01", "Image color"));
-            g.Run(Panel + "CameraGoToHome");
+            g.CameraGoesHome(Panel + "CameraGoToHome");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));
             g.Run(Panel + "ShowHide", "frames 200");
             Assert.True(g.Vector("Canvas/Panel_button", "position").y < -450);

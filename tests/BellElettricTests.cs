@@ -114,7 +114,9 @@ public class BellElettricTests
             g.Run(rec + "pnlsave", rec + "popUpManage OK");
             Assert.True(File.Exists(Path.Combine(g.Data, "eb_3.blr")));
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_Record/btn_mem3/Text", "Text color"));
-            g.Run(Panel + "setScala", Panel + "changeOttava");
+            g.Run(Panel + "setScala", Panel + "changeOttava", "frames 120", Panel + "panelSettings", "frames 120", Panel + "select 2");
+            g.Run(Panel + "btn_vel_inc_down", Panel + "btn_vel_Up", Panel + "btn_pause_inc_down", Panel + "btn_pause_up", Panel + "setAuto");
+            Assert.Equal("5.5", Display(g, "DisplayVelocity"));
             g.Run(rec + "clickMemoryButton 3", rec + "pnlload", rec + "popUpManage no");
             Assert.Equal("Button/btn_min_of", Sprite(g, Cmd + "Panel_tuner/btn_scala"));
             Assert.Equal("True", g.Show("Canvas/Panel_Record/btn_load", "active"));
@@ -122,6 +124,10 @@ public class BellElettricTests
             Assert.Equal("Button/btn_maj_of", Sprite(g, Cmd + "Panel_tuner/btn_scala"));
             Assert.Equal("Button/Number/btn_1_of", Sprite(g, Cmd + "Panel_tuner/btn_ottava"));
             Assert.Equal("sounds/b_1_c_n", g.Show("bell01", "AudioSource clip"));
+            g.Run(Panel + "select 0", Panel + "select 2");
+            Assert.Equal("5.4", Display(g, "DisplayVelocity"));
+            Assert.Equal("0.0", Display(g, "DisplayPause"));
+            Assert.Equal("Button/btn_auto_on", Sprite(g, Cmd + "Panel_gradi/btn_auto"));
             g.Run(rec + "clickMemoryButton 4");
             Assert.Equal("False", g.Show("Canvas/Panel_Record/btn_load", "active"));
         }
@@ -139,7 +145,7 @@ public class BellElettricTests
             g.Run(Panel + "cameraStartTour 1");
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_02", "Image color"));
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
-            g.Run(Panel + "cameraGoToHome");
+            g.CameraGoesHome(Panel + "cameraGoToHome");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));
             g.Run(Panel + "ShowHide");
             Assert.Equal("(0.00, 0.00, 0.00)", g.Show("Canvas/Panel_command", "localScale"));

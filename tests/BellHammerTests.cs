@@ -117,7 +117,7 @@ public class BellHammerTests
             g.Run(Panel + "cameraStartTour 2");
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
-            g.Run(Panel + "cameraGoToHome");
+            g.CameraGoesHome(Panel + "cameraGoToHome");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));
             g.Run(Panel + "hideShowPanel", "frames 100");
             Assert.True(g.Vector("Canvas/Panel_Back", "position").x > 800);

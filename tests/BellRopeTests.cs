@@ -144,7 +144,8 @@ public class BellRopeTests
             Assert.Contains("anim Main Camera RopeAnim03", g.Run(Cam + "startTour03"));
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_camera/btn_tour_03", "Image color"));
-            g.Run(Cam + "goToHome", Cam + "PnlCamera_ShowHide");
+            g.CameraGoesHome(Cam + "goToHome");
+            g.Run(Cam + "PnlCamera_ShowHide");
             Assert.Equal("False", g.Show("Canvas/Panel_camera", "active"));
             g.Run(Set + "ShowHide");
             Assert.Equal("(0.00, 0.00, 0.00)", g.Show("Canvas/Panel_button", "localScale"));

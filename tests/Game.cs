@@ -46,6 +46,14 @@ public sealed class Game : IDisposable
         return m.Groups[1].Value;
     }
 
+    /// <summary>Moves and turns the Main Camera, runs the command that takes it home, and asserts it is back at the scene's place.</summary>
+    public void CameraGoesHome(string command)
+    {
+        Run("set Main Camera Transform.position 3,4,5", "set Main Camera Transform.eulerAngles 10,20,30", command);
+        Assert.Equal("(0.00, 5.00, -20.00)", Show("Main Camera", "position"));
+        Assert.Equal("(0.00, 0.00, 0.00)", Show("Main Camera", "eulerAngles"));
+    }
+
     public Vector3 Vector(string path, string key)
     {
         float[] v = Show(path, key).Trim('(', ')').Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();

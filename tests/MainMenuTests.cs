@@ -64,10 +64,10 @@ public class MainMenuTests
     {
         using (var g = new Game("mainMenu"))
         {
-            Assert.Single(g.Run("ring the bells").Trim().Split('\n'));
-            Assert.Single(g.Run("show Nowhere/At_all").Trim().Split('\n'));
-            Assert.Single(g.Run("click Canvas LoadScene.noSuchMethod").Trim().Split('\n'));
-            Assert.Single(g.Run("frames many").Trim().Split('\n'));
+            Assert.Equal("no object in: ring the bells", g.Run("ring the bells").Trim());
+            Assert.Equal("no object in: show Nowhere/At_all", g.Run("show Nowhere/At_all").Trim());
+            Assert.Equal("no method LoadScene.noSuchMethod", g.Run("click Canvas LoadScene.noSuchMethod").Trim());
+            Assert.Equal("bad command: frames many", g.Run("frames many").Trim());
             Assert.StartsWith("url ", g.Run("click Canvas LoadScene.privacy"));
         }
     }

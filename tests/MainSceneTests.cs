@@ -76,18 +76,21 @@ public class MainSceneTests
         {
             g.Run(Rec + "startRec", Rec + "stopRec", Gui + "openRec", Rec + "clickMemoryButton 2");
             Assert.Equal("False", g.Show("UI/pnl_rec/btn_save", "active"));
-            g.Run(Gui + "openSettings", "set UI/pnl_settings/slider_oil Slider.value 30", "set UI/pnl_settings/dd_tune_2 Dropdown.value 20", Gui + "button_settings_ok");
+            const string Force = "set UI/pnl_settings/slider_force Slider.value ", Direction = "set UI/pnl_settings/dd_forceDriection Dropdown.value ";
+            g.Run(Gui + "openSettings", "set UI/pnl_settings/slider_oil Slider.value 30", "set UI/pnl_settings/dd_tune_2 Dropdown.value 20", Force + "0.5", Direction + "2", Gui + "button_settings_ok");
             g.Run(Rec + "startRec", "frames 5", "down UI/pnl_command/btn_01", "frames 5", "up UI/pnl_command/btn_01", Gui + "openRec", Rec + "clickMemoryButton 2");
             Assert.Equal("True", g.Show("UI/pnl_rec/btn_save", "active"));
             Assert.Equal("False", g.Show("UI/pnl_rec/btn_load", "active"));
             g.Run(Rec + "save", Rec + "popUpManage OK");
-            Assert.StartsWith("ff;0.8;0|fd;0;0|cg;70;0|nt;10;20;13;19;", File.ReadAllText(Path.Combine(g.Data, "hb_2.blr")));
-            g.Run(Gui + "openSettings", "set UI/pnl_settings/slider_oil Slider.value 90", "set UI/pnl_settings/dd_tune_2 Dropdown.value 0", Gui + "button_settings_ok");
+            Assert.StartsWith("ff;0.5;0|fd;2;0|cg;70;0|nt;10;20;13;19;", File.ReadAllText(Path.Combine(g.Data, "hb_2.blr")));
+            g.Run(Gui + "openSettings", "set UI/pnl_settings/slider_oil Slider.value 90", "set UI/pnl_settings/dd_tune_2 Dropdown.value 0", Force + "0.2", Direction + "1", Gui + "button_settings_ok");
             g.Run(Gui + "openRec", Rec + "clickMemoryButton 2", Rec + "load", Rec + "popUpManage no");
             Assert.Equal("90", g.Show("UI/pnl_settings/slider_oil", "Slider value"));
             g.Run(Rec + "clickMemoryButton 2", Rec + "load", Rec + "popUpManage OK");
             Assert.Equal("30", g.Show("UI/pnl_settings/slider_oil", "Slider value"));
             Assert.Equal("20", g.Show("UI/pnl_settings/dd_tune_2", "Dropdown value"));
+            Assert.Equal("0.5", g.Show("UI/pnl_settings/slider_force", "Slider value"));
+            Assert.Equal("2", g.Show("UI/pnl_settings/dd_forceDriection", "Dropdown value"));
             Assert.Contains("sound bell02 sounds/b_1_f_n", g.Run("hit bell02 Batoc"));
             Assert.Contains("anim bell01/HandSx HandAnimation", g.Run(Rec + "startPlay", "frames 10"));
             g.Run(Rec + "clickMemoryButton 3");

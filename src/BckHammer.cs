@@ -23,10 +23,9 @@ public class BckHammer : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// Time.time grows without bound, so the Slerp factor soon exceeds 1 and each move snaps to
-		// its target after the first seconds.
+		// Each frame eases a fraction of the remaining turn, scaled by the frame time.
 		if (runToStart==true){
-			transform.rotation =  Quaternion.Slerp(transform.rotation, Quaternion.Euler(upRotation), Time.time * 1.0f) ;
+			transform.rotation =  Quaternion.Slerp(transform.rotation, Quaternion.Euler(upRotation), Time.deltaTime * 1.0f) ;
 			// This tests the raw quaternion x component, not an Euler angle; 0.81 and 0.53 are the
 			// up and down thresholds on it.
 			if(transform.rotation.x > 0.81f){
@@ -34,7 +33,7 @@ public class BckHammer : MonoBehaviour {
 			}
 		}
 		if (runDw==true){
-			transform.rotation =  Quaternion.Slerp(transform.rotation, Quaternion.Euler(downRotation), Time.time * 0.01f) ;
+			transform.rotation =  Quaternion.Slerp(transform.rotation, Quaternion.Euler(downRotation), Time.deltaTime * 12f) ;
 			if(transform.rotation.x<0.53f){
 				runDw=false;
 				// The bell sounds only when the hammer crosses the down threshold, not when down()
@@ -43,7 +42,7 @@ public class BckHammer : MonoBehaviour {
 			}
 		}
 		if (runUp==true){
-			transform.rotation =  Quaternion.Slerp(transform.rotation, Quaternion.Euler(upRotation), Time.time * 0.001f) ;
+			transform.rotation =  Quaternion.Slerp(transform.rotation, Quaternion.Euler(upRotation), Time.deltaTime * 10f) ;
 			if(transform.rotation.x>0.81f){
 				runUp=false;
 			}

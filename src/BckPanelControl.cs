@@ -101,9 +101,12 @@ public class BckPanelControl : MonoBehaviour {
 				// Quarters strike the number of full quarters past the hour, e.g. 14:47 gives 3
 				// quarters and 2 hour strokes.
 				qua =  System.DateTime.Now.Minute / 15;
-				// A 12-hour dial: 13 becomes 1, while 0 at midnight strikes no hours.
+				// A 12-hour dial: 13 becomes 1, and 0 at midnight strikes twelve.
 				if(ore>12){
 					ore-=12;
+				}
+				if(ore==0){
+					ore=12;
 				}
 				isRun=true;
 				// Zero makes the first stroke happen on the first frame of the sequence.
@@ -299,9 +302,8 @@ public class BckPanelControl : MonoBehaviour {
 				return false;
 			}
 		}else{
-			// Lerp targets 500 below the origin, but the stop test is a fixed local y of 950, so
-			// the end depends on where the panel started.
-			if (pnl_button.transform.localPosition.y < 950){
+			// Lerp targets 500 below the origin, and the move ends within one unit of it.
+			if (pnl_button.transform.localPosition.y > pnlCommandOrigPosiz.y - 499){
 				Vector3 target = new Vector3(pnlCommandOrigPosiz.x, pnlCommandOrigPosiz.y -500, pnlCommandOrigPosiz.z);
 				pnl_button.transform.localPosition =Vector3.Lerp(pnl_button.transform.localPosition, target, Time.deltaTime * 2);
 				return true;

@@ -16,15 +16,27 @@ public class BellClockTests
         while (DateTime.Now.Second >= 58 || DateTime.Now.Second == 0) Thread.Sleep(200);
         using (var g = new Game("BellClock"))
         {
-            // Early on the hammers' easing is too slow to strike; let the clock run a minute first.
-            g.Run("frames 3000");
             DateTime now = DateTime.Now;
             string o = g.Run(Panel + "PlayNow", "frames 1500");
-            int hours = now.Hour > 12 ? now.Hour - 12 : now.Hour;
-            Assert.Equal(hours, Game.Count(o, HourBell));
+            Assert.Equal((now.Hour + 11) % 12 + 1, Game.Count(o, HourBell));
             Assert.Equal(now.Minute / 15, Game.Count(o, QuarterBell));
-            if (hours > 0) Assert.Contains(HourBell + "sounds/b_0_a_n", o);
+            Assert.Contains(HourBell + "sounds/b_0_a_n", o);
             if (now.Minute >= 15) Assert.Contains(QuarterBell + "sounds/b_0_e_n", o);
+            // In the hour after midnight the 12-hour dial strikes twelve.
+            int utc = DateTime.UtcNow.Hour;
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", utc <= 12 ? "Etc/GMT+" + utc : "Etc/GMT-" + (24 - utc));
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                Assert.Equal(0, DateTime.Now.Hour);
+                Assert.Equal(12, Game.Count(g.Run(Panel + "PlayNow", "frames 1500"), HourBell));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -165,9 +166,10 @@ public class RecorderBellHammer
                 }
                 
                 
-                // Restarting through startPlay resets the index and clock, so looping repeats the
-                // whole recording from its first command.
-                if (timeNow >= endTime)
+                // Playback ends once every command has been sent. Restarting through startPlay
+                // resets the index and clock, so looping repeats the whole recording from its first
+                // command.
+                if (timeNow >= endTime && indexPlay >= LastRecIndex)
                 {
 
                     if (playLoop) startPlay();
@@ -208,9 +210,8 @@ public class RecorderBellHammer
             v = v + "bl;";
             v = v + rec[i, 0] + ";";
             v = v + rec[i, 1] + ";";
-            // Float text uses the current culture, so the decimal separator written here must
-            // match the one float.Parse expects on load.
-            v = v + rec[i, 2] + "|";
+            // Times are written and parsed in the invariant culture, as the default take is.
+            v = v + rec[i, 2].ToString(CultureInfo.InvariantCulture) + "|";
         }
         // The index passes through Convert.ToSingle, so index 3 becomes "game_3.blr"; ListFile
         // depends on this single-character form.
@@ -260,7 +261,7 @@ public class RecorderBellHammer
             }
             if (lines2[0] == "bl")
             {
-                recordButton(Convert.ToInt16(lines2[1]), Convert.ToInt16(lines2[2]), float.Parse(lines2[3]));
+                recordButton(Convert.ToInt16(lines2[1]), Convert.ToInt16(lines2[2]), float.Parse(lines2[3], CultureInfo.InvariantCulture));
             }
         }
         // Scale and octave are passed in the opposite order to the parameter names of

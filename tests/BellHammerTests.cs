@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -71,6 +72,21 @@ public class BellHammerTests
             Assert.NotEqual(0, g.Vector("Canvas/Panel_Back/btn_recPanel", "eulerAngles").z);
             Assert.Contains("sound bell05/hammer", g.Run("frames 60"));
             Assert.Equal("icons/38-01", g.Show("Canvas/Panel_Back/btn_recPanel", "Image sprite"));
+            // Commands recorded within one frame at the end are all played.
+            g.Run(Rec + "startRecord", "frames 10", "down " + Notes + "07", "down " + Notes + "09", Panel + "showPanelRecord",
+                  "up " + Notes + "07", "up " + Notes + "09", "frames 40");
+            Assert.Contains("sound bell09/hammer", g.Run(Rec + "startPlay", "frames 60"));
+            // The default take reads the same where the decimal separator is a comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                RecorderBellHammer take = new RecorderBellHammer();
+                take.endLoadEvent += (key, scale, octave, rows) => { };
+                take.loadDefault("default");
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Contains("sound bell05/hammer", g.Run(Rec + "startPlay", "frames 100"));
             Loop(g, true);
             string looped = g.Run(Rec + "startPlay", "frames 300");
             Assert.True(looped.Split("bell05/hammer").Length > 2, looped);

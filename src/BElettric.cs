@@ -61,7 +61,7 @@ public class BElettric : MonoBehaviour {
 					memPauseTime=Time.time;
 					inPauseTime=true;
 				}
-				if (direz==Direzione.dx && moveBell(Direzione.dx,maxAngleOrig*2) ){
+				else if (direz==Direzione.dx && moveBell(Direzione.dx,maxAngleOrig*2) ){
 					direz=Direzione.sx;
 					memPauseTime=Time.time;
 					inPauseTime=true;

@@ -58,12 +58,10 @@ public class DisplayNumber : MonoBehaviour
     void inizializza() { 
         if (numeroDecimali == 0)
         {
-            // GameObject.Find searches the whole scene, so a second DisplayNumber with the same
-            // child names may move the wrong objects.
-            GameObject.Find("segno").transform.localPosition = GameObject.Find("centinaia").transform.localPosition;
-            GameObject.Find("centinaia").transform.localPosition = GameObject.Find("decine").transform.localPosition;
-            GameObject.Find("decine").transform.localPosition = GameObject.Find("unita").transform.localPosition;
-            GameObject.Find("unita").transform.localPosition = GameObject.Find("decimale").transform.localPosition;
+            segno.transform.localPosition = centinaia.transform.localPosition;
+            centinaia.transform.localPosition = decine.transform.localPosition;
+            decine.transform.localPosition = unita.transform.localPosition;
+            unita.transform.localPosition = decimale.transform.localPosition;
             punto.gameObject.SetActive(false);
             decimale.gameObject.SetActive(false);
         }
@@ -73,13 +71,13 @@ public class DisplayNumber : MonoBehaviour
 
         if (numeroInteri == 1)
         {
-            GameObject.Find("segno").transform.localPosition = GameObject.Find("decine").transform.localPosition;
+            segno.transform.localPosition = decine.transform.localPosition;
             decine.SetActive(false);
             centinaia.SetActive(false);
         }
         if (numeroInteri == 2)
         {
-            GameObject.Find("segno").transform.localPosition = GameObject.Find("centinaia").transform.localPosition;
+            segno.transform.localPosition = centinaia.transform.localPosition;
             centinaia.SetActive(false);
         }
         if (!negativo){
@@ -153,7 +151,8 @@ public class DisplayNumber : MonoBehaviour
         ValueMin = valueMin;
         ValueMax = valueMax;
         this.incremento = incremento;
-        inizializza();
+        // Before Start the digits are not looked up yet; Start lays them out with these values.
+        if (spr != null) inizializza();
     }
 
     /// <summary>

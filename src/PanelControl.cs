@@ -408,7 +408,8 @@ public class PanelControl : MonoBehaviour
 
     public void posizionaStop()
     {
-        if (bellIsRun()) return;
+        // A move already under way is always stopped, so the bell does not keep turning.
+        if (bellIsRun() && !isMovingGradiSx && !isMovingGradiDx) return;
 
         bscr.MoveStop();
         isMovingGradiDx = isMovingGradiSx = false;

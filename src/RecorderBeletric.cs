@@ -151,7 +151,7 @@ public class RecorderBeletric
                     indexPlay++;
                 }
 
-                if (tempo>= endTime)
+                if (tempo>= endTime && indexPlay >= LastRecIndex)
                 {
                     playPerc = 1;
                     endPlayEvent.Invoke();
@@ -195,8 +195,8 @@ public class RecorderBeletric
 
         for (int i=0; i<LastRecIndex; i++)
         {
-            // Event values use the current culture; loadProcess skips these lines because their
-            // first field is not a known tag.
+            // Event values use the current culture; loadProcess reads these three-field lines
+            // back as events.
             content = content + rec[i, 0] + ";";
             content = content + rec[i, 1] + ";";
             content = content + rec[i, 2] + "|";
@@ -209,8 +209,8 @@ public class RecorderBeletric
 
 
     /// <summary>
-    /// startRec followed by stopRec clears the recording buffer, so loading a slot brings back
-    /// tuning and bells but leaves no events to play.
+    /// startRec clears the recording buffer, loadProcess stores the slot's events and stopRec
+    /// closes them, so loading a slot brings back tuning, bells and events.
     /// </summary>
     public void load (String game, int index)
     {
@@ -272,6 +272,10 @@ public class RecorderBeletric
                     
                 }
                 rowCount++;
+            }
+            if (columns.Length == 3)
+            {
+                recordButton(Int32.Parse(columns[0]), Int32.Parse(columns[2]), float.Parse(columns[1]));
             }
         }
             

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class BellElettricTests
@@ -50,6 +51,14 @@ public class BellElettricTests
             Assert.Equal("Button/btn_auto_on", Sprite(g, Cmd + "Panel_gradi/btn_auto"));
             g.Run(Panel + "setAuto");
             Assert.Equal("Button/btn_auto_of", Sprite(g, Cmd + "Panel_gradi/btn_auto"));
+            // A display set up again after Start lays out its own digits.
+            GameObject.Find(Cmd + "Panel_gradi/DisplayGradi").GetComponent<DisplayNumber>().init(2, 1, 0, 99, 0.1f, false);
+            Assert.Equal("False", g.Show(Cmd + "Panel_gradi/DisplayGradi/centinaia", "active"));
+            // A release stops the bell, even when the record panel sent every bell home meanwhile.
+            g.Run(Panel + "posizionaDx", "frames 60", Panel + "showPanelRecord", "frames 200", Panel + "posizionaStop");
+            z = g.Vector("bell03", "eulerAngles").z;
+            g.Run("frames 50");
+            Assert.Equal(z, g.Vector("bell03", "eulerAngles").z, 1);
         }
     }
 

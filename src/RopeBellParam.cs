@@ -106,8 +106,7 @@ public static class RopeBellParam
 
     public static void SetIsInstartMode(bool isStartMode)
     {
-        // Combined with OR, this can turn start mode on but never back off.
-        IsInStartMode = isStartMode || IsInStartMode;
+        IsInStartMode = isStartMode;
     }
     public static bool GetIsInStartMode()
     {

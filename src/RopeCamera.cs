@@ -70,7 +70,7 @@ public class RopeCamera : MonoBehaviour
     public void startTourInt()
     {
         ClearButtonTour();
-        // Unlike the other tours, the animator is not enabled before Play here.
+        anm.enabled = true;
         anm.Play("RopeAnim01");
         tourPause = !tourPause;
         if (tourPause)

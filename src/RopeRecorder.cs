@@ -155,7 +155,7 @@ public static class RopeRecorder
                     indexPlay++;
                 }
                 
-                if (time >= endTime) {
+                if (time >= endTime && indexPlay >= LastRecIndex) {
                     if (playLoop)
                     {
                         // Looping restarts from index 0 once time passes endTime.

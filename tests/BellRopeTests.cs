@@ -88,6 +88,10 @@ public class BellRopeTests
             Assert.DoesNotContain("error", g.Run("frames 15010"));
             Assert.Equal("icons/38-01", g.Show(Dial, "Image sprite"));
             Assert.Equal("False", g.Show("Bell03/Hand", "Renderer enabled"));
+            // Presses recorded within one frame at the end are all played.
+            g.Run(Rec + "Open", Rec + "StartRecord", "frames 5", "down Canvas/Panel_button/btn04", "down Canvas/Panel_button/btn05", Rec + "Open",
+                  "up Canvas/Panel_button/btn04", "up Canvas/Panel_button/btn05", Rec + "StartPlay", "frames 40");
+            Assert.Equal("2", g.Show("Bell05/Ruota", "Rigidbody angularDrag"));
         }
     }
 

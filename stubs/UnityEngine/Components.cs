@@ -72,8 +72,10 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         string state;
+        /// <summary>A disabled Animator does not take the state.</summary>
         public void Play(string stateName)
         {
+            if (!enabled) return;
             state = stateName;
             if (!destroyed) Engine.Print("anim " + Engine.PathOf(this) + " " + stateName);
         }

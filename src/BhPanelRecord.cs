@@ -202,9 +202,7 @@ public class BhPanelRecord : MonoBehaviour
         }
         else if (stato == 1)
         {
-            // Color channels run from 0 to 1, so 255 and 100 give full red, green and blue, which
-            // shows as white at 0.6 alpha.
-            btn.GetComponent<Image>().color = new Color(255, 100, 100, 0.6f);
+            btn.GetComponent<Image>().color = new Color32(255, 100, 100, 153);
         }
     }
 

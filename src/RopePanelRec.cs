@@ -190,8 +190,7 @@ public class RopePanelRec : MonoBehaviour {
         }
         if (stato == 1)
         {
-            // Color takes components from 0 to 1, so 255 and 100 are clamped to full intensity.
-            btn.GetComponent<Image>().color = new Color(255, 100f, 100f, 0.6f);
+            btn.GetComponent<Image>().color = new Color32(255, 100, 100, 153);
         }
 
     }

@@ -32,6 +32,7 @@ public class bellScript : MonoBehaviour
     Vector3 Bell_originalPosition;
     Vector3 Bell_originalRotation;
     Vector3 Batoc_originalPosition;
+    Vector3 Batoc_originalRotation;
 
     bool flagAppForceIsOn;
 
@@ -41,6 +42,7 @@ public class bellScript : MonoBehaviour
         Bell_originalPosition = transform.position;
         Bell_originalRotation = transform.localEulerAngles;
         Batoc_originalPosition = transform.Find("Batoc").position;
+        Batoc_originalRotation = transform.Find("Batoc").localEulerAngles;
 
         handAnimationSx = this.gameObject.transform.GetChild(3).GetComponent<Animator>();
         handAnimationDx = this.gameObject.transform.GetChild(4).GetComponent<Animator>();
@@ -123,7 +125,7 @@ public class bellScript : MonoBehaviour
         transform.position = Bell_originalPosition;
         transform.localEulerAngles = Bell_originalRotation;
         transform.Find("Batoc").position = Batoc_originalPosition;
-        transform.Find("Batoc").localEulerAngles = Bell_originalRotation;
+        transform.Find("Batoc").localEulerAngles = Batoc_originalRotation;
         if (rb != null)
         {
             rb.velocity = Vector3.zero;

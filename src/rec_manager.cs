@@ -144,7 +144,7 @@ public class rec_manager : MonoBehaviour
         }
         if (stato == 1)
         {
-            btn.GetComponent<Image>().color = new Color(255, 100, 100, 0.6f);
+            btn.GetComponent<Image>().color = new Color32(255, 100, 100, 153);
         }
     }
 

@@ -107,6 +107,8 @@ public class recorder {
     {
 
         if (!isInRecording) { return; }
+        // Once 1000 events are stored, later ones are dropped while recording carries on.
+        if (index >= maxIndex) { return; }
 
         rec[index, 0] = indexBell;
         rec[index, 1] = time;
@@ -148,8 +150,9 @@ public class recorder {
                     playEvent((int)rec[indexPlay, 0], (int)rec[indexPlay, 2]);
                     indexPlay++;
                 } 
-                // Playback ends once the last event's time has passed, which raises endPlayEvent.
-                if (deltaTime >= endTime)
+                // Playback ends once the last event's time has passed and every event has been
+                // sent, which raises endPlayEvent.
+                if (deltaTime >= endTime && indexPlay >= LastRecIndex)
                 {
                     playPerc = 1;
                     endPlayEvent();

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -66,6 +67,15 @@ public class MainSceneTests
             Assert.Contains("anim bell02/HandSx HandAnimation_back", g.Run("frames 20"));
             Assert.Equal("icon_open", g.Show("UI/pnl_command/btn_rec", "Image sprite"));
             Assert.Equal(0, g.Vector("UI/pnl_command/btn_rec", "eulerAngles").z);
+            // Events recorded within one frame at the end are all played.
+            g.Run(Rec + "startRec", "frames 5", "down UI/pnl_command/btn_03", "down UI/pnl_command/btn_04", Rec + "stopRec",
+                  "up UI/pnl_command/btn_03", "up UI/pnl_command/btn_04");
+            Assert.Contains("anim bell04/HandSx HandAnimation", g.Run(Rec + "startPlay", "frames 10"));
+            // Past 1000 events a take keeps what it holds and the pulls go on.
+            string[] pull = { "down UI/pnl_command/btn_01", "up UI/pnl_command/btn_01" };
+            string pulls = g.Run(new[] { Rec + "startRec" }.Concat(Enumerable.Repeat(pull, 501).SelectMany(c => c)).ToArray());
+            Assert.DoesNotContain("error", pulls);
+            Assert.Equal(501, Game.Count(pulls, "HandAnimation_back"));
         }
     }
 

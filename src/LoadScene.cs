@@ -56,7 +56,10 @@ public class LoadScene : MonoBehaviour {
 	}
 
 	public void LoadMainMenu () {
-		interstitial.IsLoaded();
+		if (interstitial.IsLoaded())
+		{
+			interstitial.Show();
+		}
         SceneManager.LoadScene("mainMenu", LoadSceneMode.Single);
 	}
 

@@ -111,9 +111,9 @@ public partial class Tuner {
         for (int r = 0; r <= index; r++) {
             v += scala[r+shift, codScala];
         }
-        // This drops only one octave. Key 3, octave 2, step 6 in major gives 38, which folds to
-        // 26. Larger sums still run past entry 35.
-        if (v+tonalita > 35) {
+        // Octaves are dropped until the note fits. Key 3, octave 2, step 6 in major gives 38, which
+        // folds to 26.
+        while (v+tonalita > 35) {
             v -= 12;
         }
         return snd_nameFile[(tonalita + v)];

@@ -22,11 +22,13 @@ public class TunerTests
     }
 
     [Fact]
-    public void NotesPastTheLastOctaveFoldBackOne()
+    public void NotesPastTheLastOctaveFoldBack()
     {
         // Key 3, octave 2, step 6 in major sums to 38, past entry 35, and folds to 26 (2_B).
         Assert.Equal("b_2_b_n", tuner.getNote(3, 0, 2, 6));
         Assert.Equal("b_2_a_d", tuner.getNote(11, 0, 2, 1));
+        // A step past the seventh from octave 2 folds back as many octaves as it needs.
+        Assert.Equal("b_2_g_n", tuner.getNote(11, 0, 2, 13));
     }
 
     [Fact]

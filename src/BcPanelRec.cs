@@ -201,7 +201,7 @@ public class BcPanelRec : MonoBehaviour
         }
         else if (stato == 1)
         {
-            btn.GetComponent<Image>().color = new Color(255, 100, 100, 0.6f);
+            btn.GetComponent<Image>().color = new Color32(255, 100, 100, 153);
         }
     }
 
@@ -315,7 +315,7 @@ public class BcPanelRec : MonoBehaviour
 			}
             else
             {
-				btn_track1.GetComponent<Image>().color = new Color(255, 100, 100, 0.6f);
+				btn_track1.GetComponent<Image>().color = new Color32(255, 100, 100, 153);
 				btn_track1.GetComponentInChildren<Text>().color = Color.yellow;
             }
         }
@@ -336,7 +336,7 @@ public class BcPanelRec : MonoBehaviour
             }
             else
             {
-				btn_track2.GetComponent<Image>().color = new Color(255, 100, 100, 0.6f);
+				btn_track2.GetComponent<Image>().color = new Color32(255, 100, 100, 153);
 				btn_track2.GetComponentInChildren<Text>().color = Color.yellow;
 			}
         }

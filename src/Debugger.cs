@@ -142,14 +142,17 @@ public class BcCamera:MonoBehaviour {
 	}
 
 	public void StartTour01(){
+		anm.enabled=true;
 		anm.Play("CarillionAnim01");
 		StartTour("1");
 	}
 	public void StartTour02(){
+		anm.enabled=true;
 		anm.Play("CarillionAnim02");
 		StartTour("2");
 	}
 	public void StartTour03(){
+		anm.enabled=true;
 		anm.Play("CarillionAnim03");
 		StartTour("3");
 	}
@@ -444,14 +447,14 @@ public class BcRecorder:MonoBehaviour {
 	/// Start the play.
 	/// </summary>
 	public static void startPlay(){
-		if (LastRecIndexMax > 0) {
+		if (LastRecIndexMax > 0 && (track_isPlay[0] || track_isPlay[1])) {
 			indexPlayTrack[0] = indexPlayTrack[1] = 0;
 			memStartTimeRec = Time.time;
 			isInPlaing=true;
 			if(track_isPlay[0]){ trkStart=0; } else {trkStart=1;}
 			// Track playback loops over trkx from trkStart up to but not including trkEnd. Both
-			// tracks on gives 0..2, only the first gives 0..1, only the second gives 1..2, and
-			// neither gives the empty range 1..1.
+			// tracks on gives 0..2, only the first gives 0..1, only the second gives 1..2; with
+			// neither there is no playback.
 			if(track_isPlay[1]){ trkEnd=2;   } else {trkEnd=1;}
 		} else {
 			stopPlay();
@@ -476,13 +479,13 @@ public class BcRecorder:MonoBehaviour {
 			for(int trkx=trkStart;trkx<trkEnd;trkx++){
 				if(deltatTime>rec[trkx,indexPlayTrack[trkx],2]){
 					// A track's events are sent once its next event time has passed. The end check
-					// below runs only inside that branch.
-					if(indexPlayTrack[trkx]<LastRecIndexTrack[trkx]+1){
+					// below runs only inside that branch, and waits for every played track's events.
+					if(indexPlayTrack[trkx]<LastRecIndexTrack[trkx]){
 						playEvent((int)rec[trkx,indexPlayTrack[trkx],0],(int)rec[trkx,indexPlayTrack[trkx],1]);
 						indexPlayTrack[trkx]++;
 					}
 
-					if(deltatTime>=endTimeMax){
+					if(deltatTime>=endTimeMax && indexPlayTrack[trkStart]>=LastRecIndexTrack[trkStart] && indexPlayTrack[trkEnd-1]>=LastRecIndexTrack[trkEnd-1]){
 						if(playLoop){
 							// In loop mode playback restarts from time zero, and the break stops
 							// the other track from being handled in this tick.

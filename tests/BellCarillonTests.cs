@@ -59,6 +59,9 @@ public class BellCarillonTests
             Assert.DoesNotContain("error", capped);
             Assert.Equal("icons/38-01", g.Show(Dial, "Image sprite"));
             Assert.Equal("(0.00, 0.00, 0.00)", g.Show(Key(5) + "/Image", "eulerAngles"));
+            // Notes recorded within one frame at the end of the longest take are all played.
+            g.Run(Rec + "Open", Rec + "StartRecord", "frames 60", "down " + Key(9), "down " + Key(11), Rec + "Open", "up " + Key(9), "up " + Key(11));
+            Assert.Contains("sound Bell_10", g.Run(Rec + "StartPlay", "frames 100"));
         }
     }
 
@@ -111,7 +114,7 @@ public class BellCarillonTests
             g.Run(Cam + "StartTour02");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             Assert.Equal(Game.Yellow, g.Show("Canvas/Panel_0/Panel_camera/btn_tour_02", "Image color"));
-            g.Run(Cam + "StartTour03");
+            Assert.Contains("anim Main Camera CarillionAnim03", g.Run(Cam + "StartTour03"));
             g.CameraGoesHome(Cam + "goToHome");
             Assert.Equal("False", g.Show("Main Camera", "Animator enabled"));
             Assert.Equal("RGBA(0.000, 0.000, 0.000, 0.000)", g.Show("Canvas/Panel_0/Panel_camera/btn_tour_03", "Image color"));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -117,6 +118,12 @@ public class BellElettricTests
         {
             const string rec = "click Canvas/Panel_Record PanelRecordScr.";
             Assert.Equal("Button/Number/btn_1_of", Sprite(g, Cmd + "Panel_tuner/btn_ottava"));
+            // Events on the recorder are saved with the preset; two within one frame at the end.
+            RecorderBeletric.startRec();
+            g.Run("frames 10");
+            RecorderBeletric.recordButton(4, 1);
+            RecorderBeletric.recordButton(5, 1);
+            RecorderBeletric.stopRec();
             g.Run(Panel + "showPanelRecord", rec + "clickMemoryButton 3");
             Assert.Equal("True", g.Show("Canvas/Panel_Record/btn_save", "active"));
             Assert.Equal("False", g.Show("Canvas/Panel_Record/btn_load", "active"));
@@ -137,6 +144,14 @@ public class BellElettricTests
             Assert.Equal("5.4", Display(g, "DisplayVelocity"));
             Assert.Equal("0.0", Display(g, "DisplayPause"));
             Assert.Equal("Button/btn_auto_on", Sprite(g, Cmd + "Panel_gradi/btn_auto"));
+            // The loaded events all play back.
+            var played = new List<int>();
+            RecorderBeletric take = new RecorderBeletric();
+            take.playEvent += (bell, upDw) => played.Add(bell);
+            take.endPlayEvent += () => { };
+            RecorderBeletric.startPlay();
+            for (int i = 0; i < 30; i++) { g.Run("frames 1"); take.update(); }
+            Assert.Equal(new[] { 4, 5 }, played);
             g.Run(rec + "clickMemoryButton 4");
             Assert.Equal("False", g.Show("Canvas/Panel_Record/btn_load", "active"));
         }

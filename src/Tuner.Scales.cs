@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -97,9 +96,9 @@ public partial class Tuner {
 
 
     public string getNote(int tonalita, int codScala, int ottava, int index) {
-        // Steps past the seventh move into the next octave. index / 7 is already whole, so index 9
-        // adds one octave and becomes step 2.
-        ottava += (int)Math.Truncate((Decimal)(index / 7));
+        // Steps past the seventh move into the next octave, so index 9 adds one octave and becomes
+        // step 2.
+        ottava += index / 7;
         index = index % 7;
         int v = 0;
         for (int b = 0; b < ottava; b++) {

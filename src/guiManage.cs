@@ -28,10 +28,10 @@ public class guiManage : MonoBehaviour
        pnl_com = transform.Find("pnl_command").gameObject;
        pnl_conf = transform.Find("pnl_rec").Find("pnl_conf").gameObject;
        pnl_settings = transform.Find("pnl_settings").gameObject;
-       dd_b1 = transform.Find("pnl_settings").Find("dd_tune_1").GetComponent<Dropdown>() as Dropdown;
-       dd_b2 = transform.Find("pnl_settings").Find("dd_tune_2").GetComponent<Dropdown>() as Dropdown;
-       dd_b3 = transform.Find("pnl_settings").Find("dd_tune_3").GetComponent<Dropdown>() as Dropdown;
-       dd_b4 = transform.Find("pnl_settings").Find("dd_tune_4").GetComponent<Dropdown>() as Dropdown;
+       dd_b1 = transform.Find("pnl_settings").Find("dd_tune_1").GetComponent<Dropdown>();
+       dd_b2 = transform.Find("pnl_settings").Find("dd_tune_2").GetComponent<Dropdown>();
+       dd_b3 = transform.Find("pnl_settings").Find("dd_tune_3").GetComponent<Dropdown>();
+       dd_b4 = transform.Find("pnl_settings").Find("dd_tune_4").GetComponent<Dropdown>();
 
         // Options are appended, so each dropdown must start with no options, or the indices stop
         // matching this array.

@@ -43,7 +43,7 @@ public class rec_manager : MonoBehaviour
         pnl_com = transform.Find("pnl_command").gameObject;
         pnl_conf = transform.Find("pnl_rec").Find("pnl_conf").gameObject;
         btn_rec = transform.Find("pnl_command").Find("btn_rec").gameObject;
-        btn_icon = btn_rec.GetComponentInChildren<Image>() as Image;
+        btn_icon = btn_rec.GetComponentInChildren<Image>();
         btn_save = transform.Find("pnl_rec").Find("btn_save").gameObject;
         btn_load = transform.Find("pnl_rec").Find("btn_load").gameObject;
         btn_memory = GameObject.FindGameObjectsWithTag("btn_memory");
@@ -65,10 +65,10 @@ public class rec_manager : MonoBehaviour
     void Start()
     {
         //prende i riferimenti solo qui perche durante la creazion non esistono
-        btn_01 = transform.Find("pnl_command").Find("btn_01").gameObject as GameObject;
-        btn_02 = transform.Find("pnl_command").Find("btn_02").gameObject as GameObject;
-        btn_03 = transform.Find("pnl_command").Find("btn_03").gameObject as GameObject;
-        btn_04 = transform.Find("pnl_command").Find("btn_04").gameObject as GameObject;
+        btn_01 = transform.Find("pnl_command").Find("btn_01").gameObject;
+        btn_02 = transform.Find("pnl_command").Find("btn_02").gameObject;
+        btn_03 = transform.Find("pnl_command").Find("btn_03").gameObject;
+        btn_04 = transform.Find("pnl_command").Find("btn_04").gameObject;
 
         // The event subscriptions belong to this instance, but the recording buffer and settings
         // in recorder are static and shared.

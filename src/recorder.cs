@@ -197,31 +197,31 @@ public class recorder {
         // stores the parsed events.
         startRec();
         string mytext = File.ReadAllText(Path.Combine(pathStorage, game + "_" + System.Convert.ToSingle(index) + ".blr"));
-        string[] thar1, thar2;
+        string[] entries, fields;
         // Dropping empty entries discards the trailing ";" and "|" separators.
-        thar1 = mytext.Split(new string[] { "|" }, System.StringSplitOptions.RemoveEmptyEntries);
-        foreach (string tar1 in thar1)
+        entries = mytext.Split(new string[] { "|" }, System.StringSplitOptions.RemoveEmptyEntries);
+        foreach (string entry in entries)
         {
-            thar2 = tar1.Split(new string[] { ";" }, System.StringSplitOptions.RemoveEmptyEntries);
+            fields = entry.Split(new string[] { ";" }, System.StringSplitOptions.RemoveEmptyEntries);
 
-            if (thar2[0] == "ff")
-            { p_Force = float.Parse(thar2[1]); }
+            if (fields[0] == "ff")
+            { p_Force = float.Parse(fields[1]); }
             else
-            if (thar2[0] == "fd")
-            { p_ForceDirection = System.Convert.ToInt32(thar2[1]); }
+            if (fields[0] == "fd")
+            { p_ForceDirection = System.Convert.ToInt32(fields[1]); }
             else
-            if (thar2[0] == "cg")
-            { p_CigVol = float.Parse(thar2[1]); }
+            if (fields[0] == "cg")
+            { p_CigVol = float.Parse(fields[1]); }
             else
-            if (thar2[0] == "nt")
+            if (fields[0] == "nt")
             {
                 // Note values are assigned to bells starting at 1, in file order.
                 int i = 1;
-                foreach (string tar2 in thar2)
+                foreach (string field in fields)
                 {
-                    if (tar2 != "nt")
+                    if (field != "nt")
                     {
-                        setNote(i, System.Convert.ToInt16(tar2));
+                        setNote(i, System.Convert.ToInt16(field));
                         i++;
                     }
                 }
@@ -229,7 +229,7 @@ public class recorder {
             }
             else
             {
-                recordButton(System.Convert.ToInt16(thar2[0]), System.Convert.ToInt16(thar2[2]), float.Parse(thar2[1]));
+                recordButton(System.Convert.ToInt16(fields[0]), System.Convert.ToInt16(fields[2]), float.Parse(fields[1]));
             }
         }
         // Sets LastRecIndex and endTime from the loaded events.

@@ -183,7 +183,7 @@ public class BElettric : MonoBehaviour {
 		resetMoveBell();
 		stato=Stato.pause;
 		calcolaDirezione(transform.eulerAngles.z, false);
-		if ((int)direz==(int)Direzione.sx){
+		if (direz==Direzione.sx){
 			maxAngleOrig = transform.eulerAngles.z;
 		}else{
 			maxAngleOrig = 360 - transform.eulerAngles.z;
@@ -253,7 +253,7 @@ public class BElettric : MonoBehaviour {
 		// The direction is inverted so the bell moves away from the centre towards the saved
 		// angle.
 		calcolaDirezione(maxAngleOrigMem, true);
-		if ((int)direz==(int)Direzione.dx) {
+		if (direz==Direzione.dx) {
 			maxAngleOrig=maxAngleOrigMem;
 		}else{
 			maxAngleOrig=360-maxAngleOrigMem;
@@ -270,7 +270,7 @@ public class BElettric : MonoBehaviour {
         //raggiunge la posizione di off da qasunque posizione
         resetMoveBell();
 		calcolaDirezione(transform.eulerAngles.z, false);
-		if ((int)direz==(int)Direzione.sx){
+		if (direz==Direzione.sx){
 			maxAngleOrig = transform.eulerAngles.z;
 		}else{
 			maxAngleOrig = 360 - transform.eulerAngles.z;

@@ -551,7 +551,7 @@ public class PanelControl : MonoBehaviour
         for (int i = 0; i < numBells; i++)
         {
 
-            // The normal sprite uses the "d" name and the disabled sprite the "s" name, which is
+            // The normal sprite is the "_of" name and the disabled sprite the "_on" name, which is
             // what the selected button shows.
             btnSelect[i].GetComponent<Image>().sprite = Resources.Load<Sprite>("Button/Note/" + tuner.getButton(indiceNota, codScala, i, true));
             SpriteState st = new SpriteState();
@@ -764,9 +764,9 @@ public class PanelControl : MonoBehaviour
         setNote();
         for (int i = 0; i < numBells; i++)
         {
-            bells[i].GetComponent<BElettric>().setAngleMax((float)p_bells[i, 0]);
-            bells[i].GetComponent<BElettric>().setVelocity((float)p_bells[i, 1]);
-            bells[i].GetComponent<BElettric>().setPause((float)p_bells[i, 2]);
+            bells[i].GetComponent<BElettric>().setAngleMax(p_bells[i, 0]);
+            bells[i].GetComponent<BElettric>().setVelocity(p_bells[i, 1]);
+            bells[i].GetComponent<BElettric>().setPause(p_bells[i, 2]);
             bells[i].GetComponent<BElettric>().setAuto(p_bells[i, 3] == 0 ? false : true);
         }
     }

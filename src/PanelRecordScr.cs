@@ -99,10 +99,10 @@ public class PanelRecordScr : MonoBehaviour {
         // The index string wraps each slot number in pipes, so "|1|" does not match inside "|11|".
         if (listIndexFile.IndexOf("|"+selectedMemButton.ToString()+"|") > -1)
         {
-            btn_load.gameObject.SetActive(true); ;
+            btn_load.gameObject.SetActive(true);
         } else
         {
-            btn_load.gameObject.SetActive(false); ;
+            btn_load.gameObject.SetActive(false);
         }
     }
 

@@ -109,9 +109,9 @@ public class RecorderBeletric
             return;
         }
 
-        rec[index, 0] = (float)indexBell;
+        rec[index, 0] = indexBell;
         rec[index, 1] = time;
-        rec[index, 2] = (float)updw;
+        rec[index, 2] = updw;
         index++;
     }
 

@@ -81,7 +81,7 @@ public class BhPanelControl : MonoBehaviour
         { 
             // Each bell is found by a two-digit name, "bell01" to "bell12", and its child
             // "hammer"; a missing object stops Start here.
-            bells[i] = (GameObject)GameObject.Find("bell" + (i+1).ToString("00")).transform.Find("hammer").gameObject;
+            bells[i] = GameObject.Find("bell" + (i+1).ToString("00")).transform.Find("hammer").gameObject;
             bscr = bells[i].GetComponent<Hammer>();
         }
 
@@ -269,14 +269,14 @@ public class BhPanelControl : MonoBehaviour
         // 1 or 2.
         tour++;
 
-        string el = "btn_tour_0" + tour.ToString();
+        string btnName = "btn_tour_0" + tour.ToString();
         
         GameObject.Find("btn_tour_01").GetComponent<Image>().color = Color.clear;
         GameObject.Find("btn_tour_02").GetComponent<Image>().color = Color.clear;
         GameObject.Find("btn_tour_03").GetComponent<Image>().color = Color.clear;
 
-        if (stato == 1) { GameObject.Find(el).GetComponent<Image>().color = Color.green; }
-        if (stato == 2) { GameObject.Find(el).GetComponent<Image>().color = Color.yellow; }
+        if (stato == 1) { GameObject.Find(btnName).GetComponent<Image>().color = Color.green; }
+        if (stato == 2) { GameObject.Find(btnName).GetComponent<Image>().color = Color.yellow; }
         
     }
 

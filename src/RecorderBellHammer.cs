@@ -24,7 +24,7 @@ public class RecorderBellHammer
     const int maxIndex = 10000;
     const float maxTimeRec = 300.0f; //5 minuti
     /// <summary>
-    /// Each row is one recorded command: column 0 the bell index, column 1 up (1) or down (0),
+    /// Each row is one recorded command: column 0 the bell index, column 1 down (1) or up (0),
     /// column 2 seconds since recording started. All state is static, so every instance shares one
     /// recording.
     /// </summary>
@@ -61,9 +61,9 @@ public class RecorderBellHammer
     {
         for (int i = 0; i < maxIndex; i++)
         {
-            rec[i, 0] = 0;
-            rec[i, 1] = 0;
-            rec[i, 2] = 0.0f;
+            rec[i, indexCmd] = 0;
+            rec[i, indexButton] = 0;
+            rec[i, indexTime] = 0.0f;
         }
         index = 0;
         memStartTimeRec = Time.time;
@@ -208,10 +208,10 @@ public class RecorderBellHammer
         for (int i = 0; i < LastRecIndex; i++)
         {
             v = v + "bl;";
-            v = v + rec[i, 0] + ";";
-            v = v + rec[i, 1] + ";";
+            v = v + rec[i, indexCmd] + ";";
+            v = v + rec[i, indexButton] + ";";
             // Times are written and parsed in the invariant culture, as the default take is.
-            v = v + rec[i, 2].ToString(CultureInfo.InvariantCulture) + "|";
+            v = v + rec[i, indexTime].ToString(CultureInfo.InvariantCulture) + "|";
         }
         // The index passes through Convert.ToSingle, so index 3 becomes "game_3.blr"; ListFile
         // depends on this single-character form.
@@ -242,26 +242,26 @@ public class RecorderBellHammer
     {
         string[] separator1 = { "|" };
         // Empty entries are dropped, so a trailing "|" does not produce a blank row.
-        string[] lines1 = text.Split(separator1, StringSplitOptions.RemoveEmptyEntries);
+        string[] records = text.Split(separator1, StringSplitOptions.RemoveEmptyEntries);
         string[] separator2 = { ";" };
-        foreach (string str in lines1)
+        foreach (string record in records)
         {
-            string[] lines2 = str.Split(separator2, StringSplitOptions.RemoveEmptyEntries);
-            if (lines2[0] == "tn")
+            string[] fields = record.Split(separator2, StringSplitOptions.RemoveEmptyEntries);
+            if (fields[0] == "tn")
             {
-                p_Tonalita = Int32.Parse(lines2[1]);
+                p_Tonalita = Int32.Parse(fields[1]);
             }
-            if (lines2[0] == "sc")
+            if (fields[0] == "sc")
             {
-                p_Scala = Int32.Parse(lines2[1]);
+                p_Scala = Int32.Parse(fields[1]);
             }
-            if (lines2[0] == "ot")
+            if (fields[0] == "ot")
             {
-                p_Ottava = Int32.Parse(lines2[1]);
+                p_Ottava = Int32.Parse(fields[1]);
             }
-            if (lines2[0] == "bl")
+            if (fields[0] == "bl")
             {
-                recordButton(Convert.ToInt16(lines2[1]), Convert.ToInt16(lines2[2]), float.Parse(lines2[3], CultureInfo.InvariantCulture));
+                recordButton(Convert.ToInt16(fields[1]), Convert.ToInt16(fields[2]), float.Parse(fields[3], CultureInfo.InvariantCulture));
             }
         }
         // Scale and octave are passed in the opposite order to the parameter names of

@@ -564,10 +564,10 @@ public class BcRecorder:MonoBehaviour {
 				ss+=rec[trk,i,2]+"|";
 			}
 		}
-		Debug.Log(System.IO.Path.Combine (Application.persistentDataPath, game + "_" +Convert.ToSingle(fileIndex) + ".blr"));
+		Debug.Log(System.IO.Path.Combine (Application.persistentDataPath, game + "_" +fileIndex + ".blr"));
 		// The file is named game_N.blr in persistentDataPath. For example, index 3 gives
 		// "game_3.blr".
-		System.IO.File.WriteAllText(System.IO.Path.Combine (Application.persistentDataPath, game + "_" + Convert.ToSingle(fileIndex) + ".blr"),ss); 
+		System.IO.File.WriteAllText(System.IO.Path.Combine (Application.persistentDataPath, game + "_" + fileIndex + ".blr"),ss); 
 	}
 	/// <summary>
 	/// Load the specified game and index.
@@ -580,7 +580,7 @@ public class BcRecorder:MonoBehaviour {
 		indexTrack[0]=indexTrack[1]=0;
 		Array.Clear(rec,0,rec.Length);
 		startRec();
-		loadProcess(System.IO.File.ReadAllText(System.IO.Path.Combine (Application.persistentDataPath, game +"_"+ Convert.ToSingle(index)+".blr")));
+		loadProcess(System.IO.File.ReadAllText(System.IO.Path.Combine (Application.persistentDataPath, game +"_"+ index+".blr")));
 		stopRec();
 	}
 	private static void loadProcess(string text){

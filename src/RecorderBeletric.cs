@@ -203,8 +203,8 @@ public class RecorderBeletric
         }
     
         // The file name is game, an underscore, the slot number and ".blr", for example
-        // "bellhammer_3.blr" for slot 3.
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, game + "_" + Convert.ToSingle(fileIndex) + ".blr"), content);
+        // "eb_3.blr" for slot 3.
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, game + "_" + fileIndex + ".blr"), content);
     }
 
 
@@ -215,7 +215,7 @@ public class RecorderBeletric
     public void load (String game, int index)
     {
         startRec();
-        String content= File.ReadAllText(Path.Combine(Application.persistentDataPath, game + "_" + Convert.ToSingle(index) + ".blr"));
+        String content= File.ReadAllText(Path.Combine(Application.persistentDataPath, game + "_" + index + ".blr"));
         loadProcess(content);
         stopRec();
     }

@@ -213,9 +213,8 @@ public class RecorderBellHammer
             // Times are written and parsed in the invariant culture, as the default take is.
             v = v + rec[i, indexTime].ToString(CultureInfo.InvariantCulture) + "|";
         }
-        // The index passes through Convert.ToSingle, so index 3 becomes "game_3.blr"; ListFile
-        // depends on this single-character form.
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, game + "_" + Convert.ToSingle(fileIndex) + ".blr"), v);
+        // Index 3 becomes "game_3.blr"; ListFile reads the slot back from this single character.
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, game + "_" + fileIndex + ".blr"), v);
     }
 
     public void load(string game,int index)
@@ -223,7 +222,7 @@ public class RecorderBellHammer
         // Parsing replays each row through recordButton, which only stores while recording, hence
         // the startRec/stopRec pair.
         startRec();
-        string source = File.ReadAllText(Path.Combine(Application.persistentDataPath, game + "_" + Convert.ToSingle(index) + ".blr"));
+        string source = File.ReadAllText(Path.Combine(Application.persistentDataPath, game + "_" + index + ".blr"));
         loadProcess(source);
         stopRec();
     }

@@ -214,15 +214,15 @@ public static class RopeRecorder
             file += rec[i, 1] + ";";
             file += rec[i, 2] + "|";
         }
-        // Convert.ToSingle of an int prints as a whole number, so slot 3 gives "bellrope_3.blr".
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, game+"_"+Convert.ToSingle(fileIndex)+ ".blr"), file);
+        // Slot 3 gives "bellrope_3.blr".
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, game+"_"+fileIndex+ ".blr"), file);
     }
 
     public static void Load(string game, int index) {
         // Loading reuses the recording path: startRec clears the buffer and turns recording on, so
         // recordButton accepts the rows, and stopRec sets LastRecIndex and endTime.
         startRec();
-        loadProcess(File.ReadAllText(Path.Combine(Application.persistentDataPath, game + "_" + Convert.ToSingle(index) + ".blr")));
+        loadProcess(File.ReadAllText(Path.Combine(Application.persistentDataPath, game + "_" + index + ".blr")));
         stopRec();
     }
 

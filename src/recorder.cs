@@ -186,9 +186,8 @@ public class recorder {
             strRet += rec[i, 1] + ";";
             strRet += rec[i, 2] + "|";
         }
-        // The float form of the index prints as a whole number, so slot 3 is written to
-        // "hb_3.blr".
-        File.WriteAllText(Path.Combine(pathStorage , game + "_" + System.Convert.ToSingle(fileIndex) + ".blr"), strRet);
+        // Slot 3 is written to "hb_3.blr".
+        File.WriteAllText(Path.Combine(pathStorage , game + "_" + fileIndex + ".blr"), strRet);
     }
 
     public void load(string game, int index)
@@ -196,7 +195,7 @@ public class recorder {
         // Clears the buffer and turns recording on, so the private recordButton overload below
         // stores the parsed events.
         startRec();
-        string mytext = File.ReadAllText(Path.Combine(pathStorage, game + "_" + System.Convert.ToSingle(index) + ".blr"));
+        string mytext = File.ReadAllText(Path.Combine(pathStorage, game + "_" + index + ".blr"));
         string[] entries, fields;
         // Dropping empty entries discards the trailing ";" and "|" separators.
         entries = mytext.Split(new string[] { "|" }, System.StringSplitOptions.RemoveEmptyEntries);

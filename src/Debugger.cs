@@ -650,7 +650,7 @@ public class BellCarillion:MonoBehaviour {
 		batoc_rb=batoc.GetComponent<Rigidbody>();
 		
 		tuner=new Tuner();
-		as_bang=gameObject.AddComponent<AudioSource>() as AudioSource;
+		as_bang=gameObject.AddComponent<AudioSource>();
 		as_bang.clip = Resources.Load("sounds/" + tuner.getNoteFormIndex(int.Parse(this.name.Substring(5,2))))as AudioClip;
 		BcRecorder.playNoRecEvent+=playNoRecEvent;
 		

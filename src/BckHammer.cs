@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class BckHammer : MonoBehaviour {
 
-	bool?runToStart=true;
-	bool?runUp=false;
-	bool?runDw=false;
+	bool runToStart=true;
+	bool runUp=false;
+	bool runDw=false;
 	float startPos=240;
 	float endPos=300;
 	Vector3 downRotation;

@@ -46,8 +46,8 @@ public class BckPanelControl : MonoBehaviour {
 		bells[0] = GameObject.Find("/Tower002/Bells/BellH/bell01").transform.Find("hammer").gameObject;
 		bells[1] = GameObject.Find("/Tower002/Bells/BellQ/bell01").transform.Find("hammer").gameObject;
 		bells[2] = GameObject.Find("/Tower002/Bells/Bell5m/bell01").transform.Find("hammer").gameObject;
-		btnNote[0] = GameObject.Find("/Canvas/Panel_button").transform.Find("btnh").GetComponent<Button>();;
-		btnNote[1] = GameObject.Find("/Canvas/Panel_button").transform.Find("btnq").GetComponent<Button>();;
+		btnNote[0] = GameObject.Find("/Canvas/Panel_button").transform.Find("btnh").GetComponent<Button>();
+		btnNote[1] = GameObject.Find("/Canvas/Panel_button").transform.Find("btnq").GetComponent<Button>();
 		cameraScript  = GameObject.Find("Main Camera").GetComponent<BckCamera>();
 		SetNote();
 		btnEvery = GameObject.Find("/Canvas/Panel_button").transform.Find("btnEvery").GetComponent<Image>();

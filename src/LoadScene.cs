@@ -18,7 +18,7 @@ public class LoadScene : MonoBehaviour {
 	void Start()
 	{
 
-		RequestBanner ();
+		RequestInterstitial ();
 
 	}
 
@@ -69,9 +69,9 @@ public class LoadScene : MonoBehaviour {
 
 
 	/// <summary>
-	/// Despite its name, this sets up and loads an interstitial, not a banner.
+	/// Sets up and loads the interstitial.
 	/// </summary>
-	void RequestBanner()
+	void RequestInterstitial()
 	{
 		string adUnitId = "ca-app-pub-0000000000000000/0000000000";
 

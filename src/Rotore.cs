@@ -51,20 +51,20 @@ public class Rotore : MonoBehaviour {
         posizioni = new float[30, 2];   //approssimazione dei campane
         // The highest step index, for example rotateGradi = 60 gives 5, so steps 0 to 5.
         numStep = ((int)(360 / Mathf.Abs(rotateGradi))) - 1; //numero degli step è intero
-        float oldStep = rotateGradi / 2;
+        float halfStep = rotateGradi / 2;
         float previus = objMove.transform.rotation.eulerAngles.z; //punto di appoggio da cui elaborare le posizioni
 
         // Step 0 sits just below the wrap point, so its up angle stays below 360.
-        posizioni[0, 0] = 360 - oldStep;
+        posizioni[0, 0] = 360 - halfStep;
         posizioni[0, 1] = 359.9f;
-        previus += oldStep;
+        previus += halfStep;
         // Each step spans a full rotateGradi: half of it from down to up, then half of it to the
         // next down angle. Angles are measured from the object's starting z rotation.
         for (int i = 1; i <= numStep; i++)
         {
             posizioni[i, 0] = previus;                          //pos down
-            posizioni[i, 1] = posizioni[i, 0] + oldStep ;   //pos up
-            previus = posizioni[i, 1] + oldStep ;
+            posizioni[i, 1] = posizioni[i, 0] + halfStep ;   //pos up
+            previus = posizioni[i, 1] + halfStep ;
         }
 
     }

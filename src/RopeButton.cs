@@ -25,7 +25,7 @@ public class RopeButton : MonoBehaviour
         // Rope Y is inverted and scaled: py 0 gives 200, py 60 gives -100, so 60 units of rope
         // travel span 300 UI units.
         float py = RopeBellParam.GetRopeY(index) *-1f;
-        float px = 200 - (py * 300 / 60);
-        rt.anchoredPosition = new Vector2(0, px);        
+        float anchorY = 200 - (py * 300 / 60);
+        rt.anchoredPosition = new Vector2(0, anchorY);        
     }
 }

@@ -69,10 +69,10 @@ public class RopeMove : MonoBehaviour
 
     void FixedUpdate()
     {
-        Update2();
+        UpdateWheel();
     }
 
-    private void Update2()
+    private void UpdateWheel()
     {
         // The rope height is stored even during start mode.
         Hand.transform.position = RigidRope.position;

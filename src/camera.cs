@@ -40,15 +40,13 @@ public class camera : MonoBehaviour
 
             return;
         }
-        Vector3 vetDistance;
         if (distance == 3)
         {
             transform.position = point;
 
             return;
         }
-        vetDistance = new Vector3(0, 0, -40);
-        transform.position += vetDistance;
+        transform.position += new Vector3(0, 0, -40);
         transform.LookAt(point);
     }
 

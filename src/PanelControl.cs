@@ -767,7 +767,7 @@ public class PanelControl : MonoBehaviour
             bells[i].GetComponent<BElettric>().setAngleMax(p_bells[i, 0]);
             bells[i].GetComponent<BElettric>().setVelocity(p_bells[i, 1]);
             bells[i].GetComponent<BElettric>().setPause(p_bells[i, 2]);
-            bells[i].GetComponent<BElettric>().setAuto(p_bells[i, 3] == 0 ? false : true);
+            bells[i].GetComponent<BElettric>().setAuto(p_bells[i, 3] != 0);
         }
     }
 

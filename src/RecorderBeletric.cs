@@ -290,14 +290,12 @@ public class RecorderBeletric
     public static string  ListFile(string game )
     {
         string indexFile = "|";
-        string simpleFile;
 
         foreach (var file in Directory.GetFiles(Application.persistentDataPath, game + "_*.blr"))
         {
             // Keeps only the single character just before ".blr", so this works for slots 0 to 9
             // only.
-            simpleFile = file.Substring(file.Length - 5, 1);
-            indexFile = indexFile + simpleFile + "|";
+            indexFile = indexFile + file.Substring(file.Length - 5, 1) + "|";
         }
         return indexFile;
     }
